@@ -1,0 +1,10 @@
+namespace TaltaNex
+{
+	/// <summary>
+	/// Declares no members; no audio keys are defined here.
+	/// </summary>
+	public class EnumsAudio
+	{
+
+	}
+}
