@@ -31,8 +31,8 @@ namespace TaltaNex
         public void InitInfinite(int row, int col,int _type)
         {
             pos = new int[]{row,col};
-            // A type of 1 gives Flat; any other value gives High.
-            type = _type==1?EnumBlockType.Flat:EnumBlockType.High;
+            // A bomb cell (BlockType.bomb, 1) gives bomb; any other value gives High.
+            type = _type==(int)BlockType.bomb?EnumBlockType.bomb:EnumBlockType.High;
             isFlag = false;
         }
     }

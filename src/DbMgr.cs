@@ -153,6 +153,7 @@ using System.Collections.Generic;
                 // condition and num arrays, so it must stay within their bounds.
                 MissionSub submission = MissionConfig.GetItems(reader.GetInt32(1));
                 mission = new Mission(index, submission, true);
+                mission.randomNum = reader.GetInt32(2);
                 mission.condition = submission.condition[reader.GetInt32(2)];
                 mission.num = submission.num[reader.GetInt32(2)];
                 mission.progress = reader.GetInt32(3);

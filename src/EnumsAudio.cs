@@ -1,10 +1,10 @@
 namespace TaltaNex
 {
 	/// <summary>
-	/// Declares no members; no audio keys are defined here.
+	/// Audio keys: each value is the name of its clip.
 	/// </summary>
 	public class EnumsAudio
 	{
-
+		public const string press = "press";
 	}
 }

@@ -17,6 +17,7 @@ namespace TaltaNex
             // Must follow the role and robot table creation above.
             DbMgr.Instance().UpdateMyInfoIntoRobot();//刷新机器人的状态
             ConfigMgr.InitConfigs();
+            MissionMgr.Instance().Init();//每日登录：累计天数、抽奖次数、当天任务
             StrUtils.LoadSentiWords();
 
             Initialize();

@@ -31,9 +31,9 @@ namespace TaltaNex
         public override void OnOpen(params object[] param)
         {
             _nodeEff.gameObject.SetActive(false);
-            // A stored id of 0 means not verified yet; VerifyUI is opened with this screen as a
-            // parameter, and the progress waits for AfterVerify.
-            if (SimpleStorage.Instance().GetInt(prefName.verifyID.ToString()) == 0)
+            // A stored id of 1 means a verified adult; otherwise (0 not verified yet, 2 under 18)
+            // VerifyUI is opened with this screen as a parameter, and the progress waits for AfterVerify.
+            if (SimpleStorage.Instance().GetInt(prefName.verifyID.ToString()) != 1)
             {
                 UIMgr.Instance().Open<VerifyUI>("VerifyUI", this).SetSortingOrder(9999);
                 _helpNotify = true;

@@ -27,7 +27,7 @@ namespace TaltaNex
 
         private int curTime;
 
-        public MainUI() : base(UIName.MainUI)
+        public MainUI() : base(EnumsUI.MainUI)
         {
         }
 
@@ -45,13 +45,13 @@ namespace TaltaNex
 
         void InitEvent()
         {
-            EventMgr.Instance().AddListener(EventName.UpdateGold, _uiname, (param) =>
+            EventMgr.Instance().AddListener(EventDefines.UpdateGold, _uiname, (param) =>
             {
                 Utils.ScrollNum(numGold, (int) param[0]);
             });
-            btnPause.onClick.AddListener(() => { UIMgr.Instance().Open<SettingMain>(UIName.SettingMain); });
+            btnPause.onClick.AddListener(() => { UIMgr.Instance().Open<SettingMain>(EnumsUI.SettingMain); });
 
-            EventMgr.Instance().AddListener(EventName.UpdateTool, _uiname, (param) =>
+            EventMgr.Instance().AddListener(EventDefines.UpdateTool, _uiname, (param) =>
             {
                 numTool.text = RoleMgr.Instance().GetMyRole().GetTools().ToString();
             });

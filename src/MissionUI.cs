@@ -14,7 +14,7 @@ namespace TaltaNex
         public Button bg;
         public VirtualList list;
 
-        public MissionUI() : base(UIName.MissionUI)
+        public MissionUI() : base(EnumsUI.MissionUI)
         {
         }
 
@@ -25,7 +25,7 @@ namespace TaltaNex
 
         void InitEvent()
         {
-            EventMgr.Instance().AddListener(EventName.UpdateMission, _uiname, _ => { Refresh(); });
+            EventMgr.Instance().AddListener(EventDefines.UpdateMission, _uiname, _ => { Refresh(); });
             bg.onClick.AddListener(() => { CloseSelf<MissionUI>(); });
             list.itemRenderer = (index, item) =>
             {

@@ -18,7 +18,7 @@ namespace TaltaNex
         private string chosen;
         SettingMain settingMain;
 
-        public ModifyCountryUI() : base(UIName.ModifyCountryUI)
+        public ModifyCountryUI() : base(EnumsUI.ModifyCountryUI)
         {
         }
 

@@ -15,7 +15,7 @@ namespace TaltaNex
         private string lastText;
         private Text placeHolder;
 
-        public ModifyNameUI() : base(UIName.ModifyNameUI)
+        public ModifyNameUI() : base(EnumsUI.ModifyNameUI)
         {
         }
 

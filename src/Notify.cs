@@ -10,7 +10,7 @@ namespace TaltaNex
     {
         public Text desc;
 
-        public Notify() : base(UIName.Notify)
+        public Notify() : base(EnumsUI.Notify)
         {
         }
 

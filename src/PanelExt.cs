@@ -18,7 +18,7 @@ namespace TaltaNex
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            AudioMgr.Instance.Play(AudioName.press);
+            AudioMgr.Instance.Play(EnumsAudio.press);
             if (pointerDown != null) pointerDown(eventData);
         }
 

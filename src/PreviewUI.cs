@@ -25,7 +25,7 @@ namespace TaltaNex
         private SDKMgr _sdkMgr;
         private bool isInfinite;
 
-        public PreviewUI() : base(UIName.PreviewUI)
+        public PreviewUI() : base(EnumsUI.PreviewUI)
         {
         }
 
@@ -42,19 +42,19 @@ namespace TaltaNex
 
         void InitEvent()
         {
-            btnHelp.onClick.AddListener(() => { UIMgr.Instance().Open<HelpUI>(UIName.HelpUI); });
-            btnMission.onClick.AddListener(() => { UIMgr.Instance().Open<MissionUI>(UIName.MissionUI); });
-            btnRoulette.onClick.AddListener(() => { UIMgr.Instance().Open<Roulette>(UIName.Roulette); });
-            btnRank.onClick.AddListener(() => { UIMgr.Instance().Open<RankUI>(UIName.RankUI); });
-            EventMgr.Instance().AddListener(EventName.UpdateGold, _uiname, (param) =>
+            btnHelp.onClick.AddListener(() => { UIMgr.Instance().Open<HelpUI>(EnumsUI.HelpUI); });
+            btnMission.onClick.AddListener(() => { UIMgr.Instance().Open<MissionUI>(EnumsUI.MissionUI); });
+            btnRoulette.onClick.AddListener(() => { UIMgr.Instance().Open<Roulette>(EnumsUI.Roulette); });
+            btnRank.onClick.AddListener(() => { UIMgr.Instance().Open<RankUI>(EnumsUI.RankUI); });
+            EventMgr.Instance().AddListener(EventDefines.UpdateGold, _uiname, (param) =>
             {
                 Utils.ScrollNum(numGold, (int) param[0]);
             });
             bg.onClick.AddListener(ClickBg);
-            btnSetting.onClick.AddListener(() => { UIMgr.Instance().Open<SettingMain>(UIName.SettingMain); });
+            btnSetting.onClick.AddListener(() => { UIMgr.Instance().Open<SettingMain>(EnumsUI.SettingMain); });
             btnDress.onClick.AddListener(() =>
             {
-                UIMgr.Instance().Open<DressMain>(UIName.DressMain, this, _cameraHeight, _cameraDegree);
+                UIMgr.Instance().Open<DressMain>(EnumsUI.DressMain, this, _cameraHeight, _cameraDegree);
             });
             btnInfinite.onClick.AddListener(() =>
             {
@@ -63,7 +63,7 @@ namespace TaltaNex
                 // a notice.
                 if (mission != null && mission.IsAchieved())
                 {
-                    UIMgr.Instance().Open<Notify>(UIName.Notify, "已完成今日挑战");
+                    UIMgr.Instance().Open<Notify>(EnumsUI.Notify, "已完成今日挑战");
                     return;
                 }
 
@@ -140,7 +140,7 @@ namespace TaltaNex
         /// </summary>
         public void ClickBg()
         {
-            UIMgr.Instance().Open<MainUI>(UIName.MainUI);
+            UIMgr.Instance().Open<MainUI>(EnumsUI.MainUI);
             int[] pos = RoleMgr.Instance().GetMyRolePos();
             BlockMgr.Instance().UpdateSurroundBlocks(pos[1], pos[0]);
             CloseSelf<PreviewUI>();

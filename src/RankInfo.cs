@@ -34,7 +34,7 @@ namespace TaltaNex
         public Button bgClick;
         private RankInfo _rankInfo;
 
-        public RankUI() : base(UIName.RankUI)
+        public RankUI() : base(EnumsUI.RankUI)
         {
         }
 
@@ -74,7 +74,7 @@ namespace TaltaNex
                 rankImg.sprite = ResMgr.Instance().GetImgLoadRes("rank" + (_rankInfo.RANK + 1).ToString());
             }
 
-            rank.text = _rankInfo.RANK.ToString();
+            rank.text = (_rankInfo.RANK + 1).ToString();
             id.text = _rankInfo.ID;
             myName.text = _rankInfo.NAME;
             levels.text = _rankInfo.LEVELS.ToString();

@@ -15,7 +15,7 @@ namespace TaltaNex
         public Text num;
         public Text desc;
 
-        public Rewards() : base(UIName.Rewards)
+        public Rewards() : base(EnumsUI.Rewards)
         {
         }
 

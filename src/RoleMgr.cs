@@ -426,7 +426,7 @@ namespace TaltaNex
             // false skips the surround update for the start cell.
             RoleMgr.Instance().Restart(false);
             UIMgr.Instance().GetUI<MainUI>("MainUI").CloseSelf<MainUI>();
-            UIMgr.Instance().Open<PreviewUI>("PreviewUI");
+            UIMgr.Instance().Open<PreviewUI>("PreviewUI", false);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace TaltaNex
 
         private int rotations = 10;
 
-        public Roulette() : base(UIName.Roulette)
+        public Roulette() : base(EnumsUI.Roulette)
         {
         }
 
@@ -46,7 +46,7 @@ namespace TaltaNex
 
         void InitEvent()
         {
-            btnStartGray.onClick.AddListener(() => { UIMgr.Instance().Open<Notify>(UIName.Notify, "无转动次数"); });
+            btnStartGray.onClick.AddListener(() => { UIMgr.Instance().Open<Notify>(EnumsUI.Notify, "无转动次数"); });
             bg.onClick.AddListener(() => { CloseSelf<Roulette>(); });
             btnStart.onClick.AddListener(() =>
             {

@@ -39,7 +39,7 @@ namespace TaltaNex
         string vibrate;
         string bgmVolume;
 
-        public SettingMain() : base(PreName.SettingMain)
+        public SettingMain() : base(EnumsUI.SettingMain)
         {
             vibrate = prefName.vibrate.ToString();
             bgmVolume = prefName.bgmVolume.ToString();
@@ -65,12 +65,12 @@ namespace TaltaNex
         {
             btnModifyCountry.onClick.AddListener(() =>
             {
-                UIMgr.Instance().Open<ModifyCountryUI>(PreName.ModifyCountryUI, new object[] { this });
+                UIMgr.Instance().Open<ModifyCountryUI>(EnumsUI.ModifyCountryUI, new object[] { this });
             });
 
             btnModifyName.onClick.AddListener(() =>
             {
-                UIMgr.Instance().Open<ModifyNameUI>(PreName.ModifyNameUI);
+                UIMgr.Instance().Open<ModifyNameUI>(EnumsUI.ModifyNameUI);
             });
 
             bgClick.onClick.AddListener(() =>
@@ -105,7 +105,7 @@ namespace TaltaNex
                 }
                 RoleMgr.Instance().Restart(true, true);
                 CameraMgr.Instance.TweenFollowRole(null);
-                PreviewUI previewUI = UIMgr.Instance().GetUI<PreviewUI>(PreName.PreviewUI);
+                PreviewUI previewUI = UIMgr.Instance().GetUI<PreviewUI>(EnumsUI.PreviewUI);
                 if (previewUI != null)
                 {
                     previewUI.ClickBg();
@@ -137,7 +137,7 @@ namespace TaltaNex
             sliderMusic.GetComponent<SliderExt>().pointerUp = new Action(() =>
             {
                 UpdateSliderMusic();
-                if (sliderMusic.value != 1)
+                if (sliderMusic.value == 1)
                 {
                     //音效
                     AudioMgr.Instance.AdjustAllEffVolume(1);
@@ -179,7 +179,7 @@ namespace TaltaNex
             sliderMusic.GetComponent<SliderExt>().InitLastValue();
             UpdateSliderShake();
             UpdateSliderMusic();
-            bool isBgExist = UIMgr.Instance().GetUICounts(PreName.PreviewUI) <= 0;
+            bool isBgExist = UIMgr.Instance().GetUICounts(EnumsUI.PreviewUI) <= 0;
             _btnGroup.anchoredPosition = new Vector2(0, isBgExist ? 0 : -200);
             nameGroup.gameObject.SetActive(!isBgExist);
             _title1.SetActive(isBgExist);

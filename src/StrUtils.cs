@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.Diagnostics;
+using StackTrace = System.Diagnostics.StackTrace;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -19,7 +19,7 @@ namespace TaltaNex
         Text _jumpText;
         Role role;
 
-        public SummaryUI() : base(PreName.SummaryUI) { }
+        public SummaryUI() : base(EnumsUI.SummaryUI) { }
 
         protected override void OnInit()
         {
@@ -125,7 +125,7 @@ namespace TaltaNex
                 if (isPass)
                 {
                     BlockMgr.Instance().Next();
-                    UIMgr.Instance().GetUI<MainUI>(PreName.MainUI).RefreshNormal();
+                    UIMgr.Instance().GetUI<MainUI>(EnumsUI.MainUI).RefreshNormal();
                 }
                 else
                 {

@@ -6,7 +6,7 @@ namespace TaltaNex
     {
         public Button _button;
 
-        public Template() : base(PreName.MainUI) { }
+        public Template() : base(EnumsUI.MainUI) { }
 
         protected override void OnInit()
         {

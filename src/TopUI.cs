@@ -7,7 +7,7 @@ namespace TaltaNex
     {
         RectTransform _canvasTrans;
 
-        public TopUI() : base(PreName.TopUI) { }
+        public TopUI() : base(EnumsUI.TopUI) { }
 
         protected override void OnInit()
         {

@@ -17,7 +17,7 @@ namespace TaltaNex
         public Button btnConfirm;
         LoadUI loadUI;
         int times = 3;
-        public VerifyUI() : base(PreName.VerifyUI) { }
+        public VerifyUI() : base(EnumsUI.VerifyUI) { }
 
         protected override void OnInit()
         {
@@ -26,17 +26,17 @@ namespace TaltaNex
 
         void InitEvent()
         {
-            normal.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            normal.GetComponentInChildren<Button>(true).onClick.AddListener(() =>
             {
                 loadUI.AfterVerify();
                 CloseSelf<VerifyUI>();
             });
-            wrongInfo.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            wrongInfo.GetComponentInChildren<Button>(true).onClick.AddListener(() =>
             {
                 wrongInfo.SetActive(false);
                 fill.SetActive(true);
             });
-            ageLow.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            ageLow.GetComponentInChildren<Button>(true).onClick.AddListener(() =>
             {
                 if (SimpleStorage.Instance().GetInt(prefName.verifyID.ToString()) == 2)
                 {

@@ -1,0 +1,50 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Runs the game as a user does: the player on a save folder, typed commands, its output.</summary>
+    public static class Play
+    {
+        public static string NewSave()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "mw-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>Starts the player on <paramref name="save"/>, types the commands, returns all it printed.
+        /// A printed game exception fails the test.</summary>
+        public static string Run(string save, params string[] commands)
+        {
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Game.exe");
+            var psi = new ProcessStartInfo("mono", $"\"{exe}\" \"{save}\"")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+            };
+            using (var p = Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                var outp = p.StandardOutput.ReadToEndAsync();
+                foreach (var c in commands) p.StandardInput.WriteLine(c);
+                p.StandardInput.Close();
+                Assert.True(p.WaitForExit(240000), "player did not end");
+                var text = outp.Result + err.Result;
+                Assert.DoesNotContain("EXCEPTION", text);
+                return text;
+            }
+        }
+
+        /// <summary>What the player printed for the first <paramref name="command"/> typed (up to the next command).</summary>
+        public static string After(string output, string command)
+        {
+            int i = ("\n" + output).IndexOf("\n> " + command + "\n", StringComparison.Ordinal);
+            Assert.True(i >= 0, "no output for " + command);
+            int end = output.IndexOf("\n> ", i + command.Length, StringComparison.Ordinal);
+            return end < 0 ? output.Substring(i) : output.Substring(i, end - i);
+        }
+    }
+}
