@@ -557,10 +557,10 @@ namespace TaltaNex
                     UIMgr.Instance().Open<Notify>("Notify", "金币不足");
                     return;
                 }
-                // Deducts gold, tells listeners the new total so the counter scrolls, then marks
-                // the item unlocked.
+                // Deducts gold, tells listeners the old total so the counter scrolls from it, then
+                // marks the item unlocked.
                 DbMgr.Instance().SetMyRoleData(EnumRoleData.GOLD, curGold - cost);
-                EventMgr.Instance().Broadcast("UpdateGold", curGold - cost);
+                EventMgr.Instance().Broadcast("UpdateGold", curGold);
                 SimpleStorage.Instance().SetInt("dressState" + subType.ToString() + id, 1);
                 UpdateWearingBtn();
             };

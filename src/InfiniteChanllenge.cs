@@ -147,8 +147,8 @@ namespace TaltaNex
                     {
                         if (_blockMap[i][j]!=null)
                         {
-                            // When keepPassed is true, only sunk blocks are cleared.
-                            if (!keepPassed || _blockMap[i][j].IsSink())
+                            // When keepPassed is true, the sunk (walked) blocks keep their numbers.
+                            if (!keepPassed || !_blockMap[i][j].IsSink())
                             {
                                 _blockMap[i][j].ClearNumber();   
                             }

@@ -53,7 +53,7 @@ namespace TaltaNex
 
             EventMgr.Instance().AddListener(EventDefines.UpdateTool, _uiname, (param) =>
             {
-                numTool.text = RoleMgr.Instance().GetMyRole().GetTools().ToString();
+                numTool.text = "x" + RoleMgr.Instance().GetMyRole().GetTools().ToString();
             });
 
             btnShowBomb.onClick.AddListener(() =>

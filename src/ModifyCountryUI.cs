@@ -88,6 +88,8 @@ namespace TaltaNex
             settingMain = (SettingMain) param[0];
             lastBg.gameObject.SetActive(false);
             chosenBg.gameObject.SetActive(true);
+            lastBg = chosenBg;
+            chosen = DbMgr.Instance().ReadMyCountry().Trim('\'');
         }
 
         public override void OnClose()

@@ -208,27 +208,36 @@ namespace TaltaNex
         public PanelExt GetPannelCls()
         {
             if (_panel == null)
-            {
                 _panel = Instantiate(ResMgr.Instance().GetUILoadRes(EnumsUI.Panel)).GetComponent<PanelExt>();
-                _panel.transform.SetParent(transform.parent, false);
-            }
+            // Back from the pool, the panel comes out to where the role stands, so a list that
+            // takes it puts it last, in the order its items are made.
+            if (transform.parent != _panel.transform) _panel.transform.SetParent(transform.parent, false);
             _panel.gameObject.SetActive(true);
             if (transform.parent != _panel.transform) transform.SetParent(_panel.transform, false);
             return _panel;
         }
 
-        public void SetPannelScale(Vector3 scale) { GetPannelCls().SetScale(scale); }
+        /// <summary>
+        /// Also called on the last clicked item after the list went back to the pool: that panel
+        /// stays where it is.
+        /// </summary>
+        public void SetPannelScale(Vector3 scale) { (_panel != null ? _panel : GetPannelCls()).SetScale(scale); }
         public void SetPointerDown(Action func) { GetPannelCls().pointerDown = e => func(); }
         public void SetPointerUp(Action func) { GetPannelCls().pointerUp = e => func(); }
 
         /// <summary>
         /// A role put back in its pool (switched off, or taken out of its panel) takes its panel
-        /// off the screen with it.
+        /// off the screen with it, and takes off what it wore: a list item dresses only its part.
         /// </summary>
         void OnDisable()
         {
             if (_panel != null && (!gameObject.activeSelf || transform.parent != _panel.transform))
+            {
                 _panel.gameObject.SetActive(false);
+                foreach (var go in _worn.Values) if (go != null) Destroy(go);
+                _worn.Clear();
+                _dressIds = null;
+            }
         }
         #endregion
     }

@@ -406,13 +406,15 @@ namespace TaltaNex
 
         /// <summary>
         /// Unscheduling first stops pending bomb or arrival callbacks from opening SummaryUI after
-        /// leaving. Killing tweens on the wrapper stops AfterMove from firing. The block map is
-        /// rebuilt before the role restarts because InitRoles reads the grid width.
+        /// leaving. Killing tweens on the wrapper stops AfterMove from firing. MainUI closes while
+        /// the infinite flag is still set, so the challenge is not counted as level play time. The
+        /// block map is rebuilt before the role restarts because InitRoles reads the grid width.
         /// </summary>
         public void ClickHome()
         {
             Scheduler.Instance.UnScheduleAll();
             RoleMgr.Instance().GetMyRole().transform.parent.DOKill();
+            UIMgr.Instance().GetUI<MainUI>("MainUI").CloseSelf<MainUI>();
             InfiniteChanllenge ifinitm = InfiniteChanllenge.Instance();
             if (ifinitm.isInInfinite)
             {
@@ -425,7 +427,6 @@ namespace TaltaNex
             }
             // false skips the surround update for the start cell.
             RoleMgr.Instance().Restart(false);
-            UIMgr.Instance().GetUI<MainUI>("MainUI").CloseSelf<MainUI>();
             UIMgr.Instance().Open<PreviewUI>("PreviewUI", false);
         }
     }

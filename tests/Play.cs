@@ -8,6 +8,19 @@ namespace Tests
     /// <summary>Runs the game as a user does: the player on a save folder, typed commands, its output.</summary>
     public static class Play
     {
+        /// <summary>A first start from the real-name check (an adult) to the lobby, with the help closed.</summary>
+        public static readonly string[] ToLobby = {
+            "wait 1", "type VerifyUI/Canvas/fill/inputFieldName 张三", "type VerifyUI/Canvas/fill/inputFieldId 110105199003071239",
+            "tap VerifyUI/Canvas/fill/btnConfirm", "wait 4", "tap VerifyUI/Canvas/normal/btn", "wait 7", "tap HelpUI/Canvas/bg" };
+
+        /// <summary>A fresh save, then <see cref="ToLobby"/> and the commands.</summary>
+        public static string FromLobby(params string[] commands)
+        {
+            var all = new System.Collections.Generic.List<string>(ToLobby);
+            all.AddRange(commands);
+            return Run(NewSave(), all.ToArray());
+        }
+
         public static string NewSave()
         {
             var dir = Path.Combine(Path.GetTempPath(), "mw-" + Guid.NewGuid().ToString("N"));

@@ -268,7 +268,7 @@ namespace UnityPlayer
             foreach (var c in comps.Where(On))
             {
                 if (c is Slider s) sb.Append(" value=").Append(F(s.value));
-                if (c is Dropdown d) sb.Append(" value=").Append(d.value);
+                if (c is Dropdown d) sb.Append(" value=").Append(d.value).Append(" options=[").Append(string.Join(",", d.options.Select(o => o.text))).Append(']');
             }
             foreach (var img in comps.OfType<Image>().Where(On))
                 if (img.fillAmount != 1) sb.Append(" fill=").Append(F(img.fillAmount));
@@ -295,7 +295,7 @@ namespace UnityPlayer
             foreach (var a in comps.OfType<Animator>().Where(On))
                 if (a.CurrentState != "") sb.Append(" anim=").Append(a.CurrentState);
             foreach (var a in comps.OfType<AudioSource>())
-                if (a.isPlaying && a.clip != null) sb.Append(" audio=").Append(a.clip.name);
+                if (a.isPlaying && a.clip != null) sb.Append(" audio=").Append(a.clip.name).Append(a.volume == 0 ? "(muted)" : "");
             if (comps.Count > 0)
                 sb.Append(" [").Append(string.Join(",", comps.Select(c => c.GetType().Name + (On(c) ? "" : "(off)")))).Append(']');
             EngineHost.Log(sb.ToString());

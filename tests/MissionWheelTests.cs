@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Issue 9: the daily login, the daily missions and the lucky wheel.</summary>
+    public class MissionWheelTests
+    {
+        const string Missions = "tap PreviewUI/Canvas/btnMission";
+
+        static JObject Prefs(string save) => JObject.Parse(File.ReadAllText(Path.Combine(save, "prefs.json")));
+
+        static void Yesterday(string save)
+        {
+            var p = Prefs(save);
+            p["strings"]["lastLoginDay"] = DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
+            File.WriteAllText(Path.Combine(save, "prefs.json"), p.ToString());
+        }
+
+        static void Days(string save, int accumulateDay, int drawTimes)
+        {
+            var p = Prefs(save);
+            Assert.Equal(accumulateDay, (int)p["ints"]["accumulateDay"]);
+            Assert.Equal(drawTimes, (int)p["ints"]["drawTimes"]);
+        }
+
+        static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+        [Fact]
+        public void ASpinPaysItsSlot()
+        {
+            var save = Play.NewSave();
+            var o = Play.Run(save, Play.ToLobby.Concat(new[] { "tap PreviewUI/Canvas/btnRoulette", "wait 1", "dump Roulette",
+                "tap Roulette/Canvas/btnStart", "wait 6", "dump Rewards", "tap Rewards/Canvas/bg", "tap Roulette/Canvas/bg", "wait 2",
+                "dump PreviewUI/Canvas/numGold" }).ToArray());
+            var wheel = Play.After(o, "dump Roulette");
+            Assert.Equal(10, Count(wheel, "[ItemRoulette]"));
+            Assert.Matches("hub mesh=\\d+/\\d+ \\[ImgCircle\\]", wheel);
+            Assert.Matches("pointer mesh=\\d+/\\d+ \\[ImgTriangle\\]", wheel);
+            var prize = Play.After(o, "dump Rewards");
+            int num = int.Parse(Regex.Match(prize, "num text=\"x(\\d+)\"").Groups[1].Value);
+            var prefs = Prefs(save);
+            if (prize.Contains("sprite=dil_jb 1"))
+                Assert.Contains("numGold text=\"" + num + "\"", Play.After(o, "dump PreviewUI/Canvas/numGold"));
+            else
+            {
+                Assert.Contains("sprite=dl_sp", prize);
+                Assert.Equal(num, (int)prefs["ints"]["fragment1"]);
+            }
+            Assert.Equal(2, (int)prefs["ints"]["drawTimes"]);
+        }
+
+        [Fact]
+        public void ThreeSpinsThenNoneLeft()
+        {
+            var spin = new[] { "tap Roulette/Canvas/btnStart", "wait 6", "tap Rewards/Canvas/bg", "wait 0.5" };
+            var o = Play.FromLobby(new[] { "tap PreviewUI/Canvas/btnRoulette", "wait 1" }.Concat(spin).Concat(spin).Concat(spin)
+                .Concat(new[] { "dump Roulette/Canvas", "tap Roulette/Canvas/btnStartGray", "dump Notify" }).ToArray());
+            Assert.Equal(2, Count(o, "reward OnAdShow"));
+            Assert.DoesNotContain("reward OnAdShow", Play.After(o, "tap Roulette/Canvas/btnStart"));
+            Assert.Contains("btnStartGray", Play.After(o, "dump Roulette/Canvas"));
+            Assert.Contains("无转动次数", Play.After(o, "dump Notify"));
+        }
+
+        [Fact]
+        public void PassingALevelLetsItsMissionBeClaimed()
+        {
+            var save = Play.NewSave();
+            var day = Play.Run(save, Play.ToLobby.Concat(new[] { Missions, "dump MissionUI" }).ToArray());
+            // The day's missions are random: let new days come (the game's daily step) until "pass a level once" is drawn.
+            for (int i = 0; i < 80 && !day.Contains("通过关卡1次"); i++)
+            {
+                Yesterday(save);
+                day = Play.Run(save, "wait 8", Missions, "dump MissionUI");
+            }
+            Assert.Contains("通过关卡1次", day);
+            var win = new[] { "wait 8", "tap PreviewUI/Canvas/bg", "wait 2", "swipe -300 0", "wait 1" }
+                .Concat(Enumerable.Repeat(new[] { "swipe 0 300", "wait 1" }, 6).SelectMany(c => c)).Concat(new[] { "wait 3",
+                "tap SummaryUI/Canvas/victory/reward", "wait 3", "tap MainUI/Canvas/btnPause", "wait 1",
+                "tap SettingMain/Canvas/bg/btnGroup/btnHome", "wait 2", Missions, "wait 1", "dump MissionUI",
+                "tap MissionUI/Canvas/list/Viewport/Content/item0/btnClaim", "wait 0.5", "dump TopUI", "wait 2",
+                "dump MissionUI/Canvas", "dump PreviewUI/Canvas/numGold" });
+            var o = Play.Run(save, win.ToArray());
+            var first = Regex.Split(Play.After(o, "dump MissionUI"), "item1 ")[0];
+            Assert.Contains("通过关卡1次", first);
+            Assert.Contains("btnClaim", first);
+            int reward = int.Parse(Regex.Match(first, "numReward text=\"x(\\d+)\"").Groups[1].Value);
+            Assert.Contains("Gold sprite=", Play.After(o, "dump TopUI"));
+            var last = Regex.Split(Play.After(o, "dump MissionUI/Canvas"), "item4 ")[1];
+            Assert.Contains("通过关卡1次", last);
+            Assert.Contains("claimed [Image]", last);
+            Assert.Contains("numGold text=\"" + (50 + reward) + "\"", Play.After(o, "dump PreviewUI/Canvas/numGold"));
+        }
+
+        [Fact]
+        public void TheDailyStepRunsOnceADay()
+        {
+            var save = Play.NewSave();
+            var o = Play.Run(save, Play.ToLobby.Concat(new[] { Missions, "dump MissionUI", "tap MissionUI/Canvas/bg",
+                "tap PreviewUI/Canvas/btnRoulette", "tap Roulette/Canvas/btnStart", "wait 6" }).ToArray());
+            var missions = Play.After(o, "dump MissionUI");
+            Assert.Equal(5, Count(missions, "[VirtualListItem,ItemMission]"));
+            Assert.Contains("游戏时长", missions);
+            Days(save, 1, 2);
+
+            o = Play.Run(save, "wait 8", Missions, "dump MissionUI");
+            Assert.Contains(missions, Play.After(o, "dump MissionUI"));
+            Days(save, 1, 2);
+
+            Yesterday(save);
+            o = Play.Run(save, "wait 8", Missions, "dump MissionUI");
+            Assert.Contains("游戏时长", Play.After(o, "dump MissionUI"));
+            Days(save, 2, 3);
+        }
+    }
+}
