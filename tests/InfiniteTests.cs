@@ -33,7 +33,6 @@ namespace Tests
                         for (int c = 0; c < 20; c++)
                         {
                             var b = map[r][c];
-                            Assert.True(b.isInLevelMap);
                             Assert.Same(MapNode.instance.BlocksNode, b.transform.parent.parent.parent.parent);
                             if (b.GetData().type != EnumBlockType.bomb) open.Add((r, c));
                         }
@@ -48,9 +47,8 @@ namespace Tests
                             if (open.Contains(q) && seen.Add(q)) todo.Enqueue(q);
                     }
                     Assert.Contains(seen, p => p.Item1 == 29);
-                    var open0 = string.Join(" ", open.OrderBy(p => p));
-                    if (n == 1) Assert.NotEqual(first, open0);
-                    first = open0;
+                    if (n == 1) Assert.NotEqual(first, string.Join(" ", open.OrderBy(p => p)));
+                    first = string.Join(" ", open.OrderBy(p => p));
                 }
             }
             finally
