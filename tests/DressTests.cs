@@ -8,11 +8,6 @@ namespace Tests
     {
         const string Dress = "DressMain/Canvas/", Item = Dress + "list/Viewport/Content/Panel(Clone)";
 
-        // Level 1: column 1 is safe to the goal.
-        static readonly string[] WinLevel1 = { "tap PreviewUI/Canvas/bg", "wait 2", "swipe -300 0", "wait 1",
-            "swipe 0 300", "wait 1", "swipe 0 300", "wait 1", "swipe 0 300", "wait 1", "swipe 0 300", "wait 1",
-            "swipe 0 300", "wait 1", "swipe 0 300", "wait 3" };
-
         [Fact]
         public void GoldItemNeedsGoldThenIsPaidAndWorn()
         {
@@ -21,10 +16,10 @@ namespace Tests
                 "tap " + Item + "[1]", "tap " + Dress + "btnWear", "dump Notify", "wait 2",
                 "tap " + Dress + "btnDresses/btnNeck", "wait 1", "dump " + Dress + "list",
                 "tap " + Dress + "btnClose", "wait 2" };
-            steps.AddRange(WinLevel1);
-            steps.AddRange(new[] { "tap SummaryUI/Canvas/victory/extraReward", "wait 4", "tap MainUI/Canvas/btnPause", "wait 1",
-                "tap SettingMain/Canvas/bg/btnGroup/btnHome", "wait 3",
-                "tap PreviewUI/Canvas/btnDress", "wait 1", "dump " + Dress + "gold", "tap " + Dress + "btnDresses/btnHead", "wait 1",
+            steps.AddRange(Play.WinLevel1);
+            steps.AddRange(new[] { "tap SummaryUI/Canvas/victory/extraReward", "wait 4" });
+            steps.AddRange(Play.GoHome);
+            steps.AddRange(new[] { "tap PreviewUI/Canvas/btnDress", "wait 1", "dump " + Dress + "gold", "tap " + Dress + "btnDresses/btnHead", "wait 1",
                 "tap " + Item + "[1]", "tap " + Dress + "btnWear", "wait 0.5", "dump " + Dress + "gold/numGold", "wait 2",
                 "dump DressMain/Canvas", "tap " + Dress + "btnWear", "wait 1", "dump " + Dress + "btnWearing",
                 "tap " + Dress + "btnClose", "wait 2", "dump Map(Clone)" });

@@ -78,10 +78,8 @@ namespace Tests
                 day = Play.Run(save, "wait 8", Missions, "dump MissionUI");
             }
             Assert.Contains("通过关卡1次", day);
-            var win = new[] { "wait 8", "tap PreviewUI/Canvas/bg", "wait 2", "swipe -300 0", "wait 1" }
-                .Concat(Enumerable.Repeat(new[] { "swipe 0 300", "wait 1" }, 6).SelectMany(c => c)).Concat(new[] { "wait 3",
-                "tap SummaryUI/Canvas/victory/reward", "wait 3", "tap MainUI/Canvas/btnPause", "wait 1",
-                "tap SettingMain/Canvas/bg/btnGroup/btnHome", "wait 2", Missions, "wait 1", "dump MissionUI",
+            var win = new[] { "wait 8" }.Concat(Play.WinLevel1).Concat(new[] { "tap SummaryUI/Canvas/victory/reward", "wait 3" })
+                .Concat(Play.GoHome).Concat(new[] { Missions, "wait 1", "dump MissionUI",
                 "tap MissionUI/Canvas/list/Viewport/Content/item0/btnClaim", "wait 0.5", "dump TopUI", "wait 2",
                 "dump MissionUI/Canvas", "dump PreviewUI/Canvas/numGold" });
             var o = Play.Run(save, win.ToArray());

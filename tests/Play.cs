@@ -13,6 +13,14 @@ namespace Tests
             "wait 1", "type VerifyUI/Canvas/fill/inputFieldName 张三", "type VerifyUI/Canvas/fill/inputFieldId 110105199003071239",
             "tap VerifyUI/Canvas/fill/btnConfirm", "wait 4", "tap VerifyUI/Canvas/normal/btn", "wait 7", "tap HelpUI/Canvas/bg" };
 
+        /// <summary>From the lobby: level 1 walked to the goal (left once, then up the safe column 1); SummaryUI shows victory.</summary>
+        public static readonly string[] WinLevel1 = { "tap PreviewUI/Canvas/bg", "wait 2", "swipe -300 0", "wait 1",
+            "swipe 0 300", "wait 1", "swipe 0 300", "wait 1", "swipe 0 300", "wait 1", "swipe 0 300", "wait 1",
+            "swipe 0 300", "wait 1", "swipe 0 300", "wait 3" };
+
+        /// <summary>In a level: pause, then home to the lobby.</summary>
+        public static readonly string[] GoHome = { "tap MainUI/Canvas/btnPause", "wait 1", "tap SettingMain/Canvas/bg/btnGroup/btnHome", "wait 3" };
+
         /// <summary>A fresh save, then <see cref="ToLobby"/> and the commands.</summary>
         public static string FromLobby(params string[] commands)
         {

@@ -68,10 +68,11 @@ namespace Tests
         public void PlayerRankFollowsTheLevelWon()
         {
             var cmds = new List<string> { "tap PreviewUI/Canvas/btnRank", "wait 1", "dump RankUI/Canvas", "tap RankUI/Canvas/bgClick",
-                "wait 1", "tap PreviewUI/Canvas/bg", "wait 3", "swipe -300 0", "wait 1" };
-            for (int i = 0; i < 6; i++) cmds.AddRange(new[] { "swipe 0 300", "wait 1" });
-            cmds.AddRange(new[] { "wait 2", "tap SummaryUI/Canvas/victory/reward", "wait 3", "tap MainUI/Canvas/btnPause", "wait 1",
-                "tap SettingMain/Canvas/bg/btnGroup/btnHome", "wait 3", "tap PreviewUI/Canvas/btnRank", "wait 1",
+                "wait 1" };
+            cmds.AddRange(Play.WinLevel1);
+            cmds.AddRange(new[] { "tap SummaryUI/Canvas/victory/reward", "wait 3" });
+            cmds.AddRange(Play.GoHome);
+            cmds.AddRange(new[] { "tap PreviewUI/Canvas/btnRank", "wait 1",
                 "scroll RankUI/Canvas/list 100000", "dump RankUI" });
             var o = Play.FromLobby(cmds.ToArray());
             int before = int.Parse(Text(Play.After(o, "dump RankUI/Canvas"), "rank"));
