@@ -22,9 +22,7 @@ namespace UnityPlayer
         public static int Main(string[] args)
         {
             Console.OutputEncoding = new UTF8Encoding(false);
-            string saveDir = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
-            Directory.CreateDirectory(saveDir);
-            Application.persistentDataPath = saveDir;
+            Application.persistentDataPath = args.Length > 0 ? args[0] : "save";
             Guard(BuildScene);
             Run(1f, 0);
             var stdin = new StreamReader(Console.OpenStandardInput(), new UTF8Encoding(false));

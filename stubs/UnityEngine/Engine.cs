@@ -130,11 +130,11 @@ namespace UnityEngine
     public static class Application
     {
         static string _dataPath;
-        // Settable by the player (save directory); created on first use.
+        // Settable by the player (save directory); created when set, or on first use of the default.
         public static string persistentDataPath
         {
-            get { var p = _dataPath ?? Path.GetFullPath("save"); Directory.CreateDirectory(p); return p; }
-            set { _dataPath = Path.GetFullPath(value); }
+            get { if (_dataPath == null) persistentDataPath = "save"; return _dataPath; }
+            set { _dataPath = Path.GetFullPath(value); Directory.CreateDirectory(_dataPath); }
         }
         public static void OpenURL(string url) => EngineHost.Log("OpenURL " + url);
         public static void Quit() { EngineHost.Log("Application.Quit"); EngineHost.QuitRequested = true; }
