@@ -55,7 +55,7 @@ namespace TaltaNex
             List<int> others = new List<int>();
             for (int i = 0; i < MissionConfig.GetList().Count; i++)
             {
-                if (i != Consts.fixedMission)
+                if (i != Consts.fixedMission && MissionConfig.GetItems(i) != null)
                 {
                     others.Add(i);
                 }

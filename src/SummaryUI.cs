@@ -74,6 +74,7 @@ namespace TaltaNex
             InfiniteChanllenge inChallenge = InfiniteChanllenge.Instance();
             _jumpText.text = inChallenge.isInInfinite ? "继续" : "跳关";
             isPass = param.Length != 0 ? (bool)param[0] : false;
+            isRestartInfinite = false;
             role = (Role)param[1];
 
             victory.gameObject.SetActive(isPass);

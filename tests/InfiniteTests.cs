@@ -57,7 +57,7 @@ namespace Tests
             }
         }
 
-        // Tile "r,c" -> its number, plus "x" on the death mark.
+        // Tile "r,c" -> its number, plus "x" on the death mark and "b" where the hint shows a bomb.
         static Dictionary<string, string> Tiles(string dump)
         {
             var t = new Dictionary<string, string>();
@@ -69,6 +69,7 @@ namespace Tests
                 else if (m.Success) t[key = row + "," + m.Groups[2].Value] = "";
                 else if (key != null && (m = Regex.Match(line, @"^\s*(\d) screen")).Success) t[key] += m.Groups[1].Value;
                 else if (key != null && line.Trim().StartsWith("death")) t[key] += "x";
+                else if (key != null && line.Trim().StartsWith("bomb")) t[key] += "b";
             }
             return t;
         }
@@ -111,6 +112,64 @@ namespace Tests
             Assert.Contains("level1", Play.After(o, "dump Map(Clone)/BlocksNode"));
             var time = Regex.Split(Play.After(o, "dump MissionUI"), @"item\d ").Single(i => i.Contains("游戏时长"));
             Assert.Contains("progress text=\"0/", time);   // the challenge is no level play time
+        }
+        [Fact]
+        public void ARestartThenAWinFinishesTheChallenge()
+        {
+            using (var s = new Play.Session(Play.SaveWithMission("完成无尽挑战1次")))
+            {
+                // Death on row 0 (it holds three bombs), then 重新开始: a new board.
+                var cmds = new List<string> { "wait 8", "tap PreviewUI/Canvas/btnInfinite", "wait 2", "swipe 0 300", "wait 1" };
+                for (int i = 0; i < 28; i++) cmds.AddRange(new[] { i < 9 ? "swipe 300 0" : "swipe -300 0", "wait 1" });
+                cmds.AddRange(new[] { "wait 2", "tap SummaryUI/Canvas/defeat/restart", "wait 2" });
+                Assert.Contains("Audio play boom", s.Do(cmds.ToArray()));
+
+                // Walk the new board with the bomb hint on, remembering what it shows in the 5x5 around the role;
+                // each step goes toward the highest known safe tile next to the unknown (or on the last row).
+                var bomb = new Dictionary<(int, int), bool>();
+                int r = -1, c = 10;
+                string[] look = { "tap MainUI/Canvas/btnShowBomb", "dump MainUI/Canvas/btnShowBomb", "dump Map/BlocksNode/Infinite" };
+                var o = s.Do(look);
+                for (int n = 0; n < 300 && r < 29; n++)
+                {
+                    while (!Play.After(o, "dump MainUI/Canvas/btnShowBomb").Contains("interactable=false")) o = s.Do(look);
+                    Assert.DoesNotContain("boom", o);
+                    var tiles = Tiles(Play.After(o, "dump Map/BlocksNode/Infinite"));
+                    for (int i = System.Math.Max(r - 2, 0); i <= System.Math.Min(r + 2, 29); i++)
+                        for (int j = System.Math.Max(c - 2, 0); j <= System.Math.Min(c + 2, 19); j++)
+                            if (i != r || j != c) bomb[(i, j)] = tiles[i + "," + j].Contains("b");
+                    bool Safe((int, int) p) => p.Item2 >= 0 && p.Item2 < 20 && (p.Item1 == -1 || bomb.TryGetValue(p, out var b) && !b);
+                    var from = new Dictionary<(int, int), (int, int)> { [(r, c)] = (r, c) };
+                    var dist = new Dictionary<(int, int), int> { [(r, c)] = 0 };
+                    var todo = new Queue<(int, int)>(new[] { (r, c) });
+                    while (todo.Count > 0)
+                    {
+                        var p = todo.Dequeue();
+                        foreach (var q in new[] { (p.Item1 + 1, p.Item2), (p.Item1 - 1, p.Item2), (p.Item1, p.Item2 + 1), (p.Item1, p.Item2 - 1) })
+                            if (Safe(q) && !from.ContainsKey(q)) { from[q] = p; dist[q] = dist[p] + 1; todo.Enqueue(q); }
+                    }
+                    bool Unknown((int, int) p) => p.Item1 >= 0 && p.Item1 < 30 && p.Item2 >= 0 && p.Item2 < 20 && !bomb.ContainsKey(p);
+                    var goal = from.Keys.Where(p => p.Item1 == 29 || Unknown((p.Item1 + 1, p.Item2)) || Unknown((p.Item1 - 1, p.Item2))
+                            || Unknown((p.Item1, p.Item2 + 1)) || Unknown((p.Item1, p.Item2 - 1)))
+                        .OrderByDescending(p => p.Item1).ThenBy(p => dist[p]).ThenBy(p => p.Item2).First();
+                    while (from[goal] != (r, c)) goal = from[goal];
+                    var move = goal.Item1 != r ? "swipe 0 " + 300 * (goal.Item1 - r) : "swipe " + 300 * (goal.Item2 - c) + " 0";
+                    (r, c) = goal;
+                    o = s.Do(new[] { move, "wait 1" }.Concat(look).ToArray());
+                }
+                Assert.Equal(29, r);
+
+                var end = s.Do("swipe 0 300", "wait 3", "dump SummaryUI/Canvas/victory", "tap SummaryUI/Canvas/victory/reward", "wait 3",
+                    "dump MainUI", "dump Map(Clone)/BlocksNode", "dump PreviewUI/Canvas/numGold", "tap PreviewUI/Canvas/btnMission", "wait 1",
+                    "dump MissionUI", "tap MissionUI/Canvas/bg", "wait 1", "tap PreviewUI/Canvas/btnInfinite", "dump Notify");
+                Assert.Contains("reward", Play.After(end, "dump SummaryUI/Canvas/victory"));
+                Assert.Contains("NOTFOUND MainUI", Play.After(end, "dump MainUI"));
+                Assert.Contains("level1", Play.After(end, "dump Map(Clone)/BlocksNode"));
+                Assert.Contains("numGold text=\"50\"", Play.After(end, "dump PreviewUI/Canvas/numGold"));
+                var done = Regex.Split(Play.After(end, "dump MissionUI"), @"item\d ").Single(i => i.Contains("完成无尽挑战1次"));
+                Assert.Contains("btnClaim", done);
+                Assert.Contains("已完成今日挑战", Play.After(end, "dump Notify"));
+            }
         }
     }
 }

@@ -14,13 +14,6 @@ namespace Tests
 
         static JObject Prefs(string save) => JObject.Parse(File.ReadAllText(Path.Combine(save, "prefs.json")));
 
-        static void Yesterday(string save)
-        {
-            var p = Prefs(save);
-            p["strings"]["lastLoginDay"] = DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
-            File.WriteAllText(Path.Combine(save, "prefs.json"), p.ToString());
-        }
-
         static void Days(string save, int accumulateDay, int drawTimes)
         {
             var p = Prefs(save);
@@ -69,15 +62,7 @@ namespace Tests
         [Fact]
         public void PassingALevelLetsItsMissionBeClaimed()
         {
-            var save = Play.NewSave();
-            var day = Play.Run(save, Play.ToLobby.Concat(new[] { Missions, "dump MissionUI" }).ToArray());
-            // The day's missions are random: let new days come (the game's daily step) until "pass a level once" is drawn.
-            for (int i = 0; i < 80 && !day.Contains("通过关卡1次"); i++)
-            {
-                Yesterday(save);
-                day = Play.Run(save, "wait 8", Missions, "dump MissionUI");
-            }
-            Assert.Contains("通过关卡1次", day);
+            var save = Play.SaveWithMission("通过关卡1次");
             var win = new[] { "wait 8" }.Concat(Play.WinLevel1).Concat(new[] { "tap SummaryUI/Canvas/victory/reward", "wait 3" })
                 .Concat(Play.GoHome).Concat(new[] { Missions, "wait 1", "dump MissionUI",
                 "tap MissionUI/Canvas/list/Viewport/Content/item0/btnClaim", "wait 0.5", "dump TopUI", "wait 2",
@@ -109,10 +94,15 @@ namespace Tests
             Assert.Contains(missions, Play.After(o, "dump MissionUI"));
             Days(save, 1, 2);
 
-            Yesterday(save);
-            o = Play.Run(save, "wait 8", Missions, "dump MissionUI");
-            Assert.Contains("游戏时长", Play.After(o, "dump MissionUI"));
-            Days(save, 2, 3);
+            // Each new day draws the fixed mission and four that the game counts.
+            for (int day = 2; day < 5; day++)
+            {
+                Play.Yesterday(save);
+                o = Play.Run(save, "wait 8", Missions, "dump MissionUI");
+                Assert.Equal(5, Count(Play.After(o, "dump MissionUI"), "[VirtualListItem,ItemMission]"));
+                Assert.Contains("游戏时长", Play.After(o, "dump MissionUI"));
+                Days(save, day, 3);
+            }
         }
     }
 }

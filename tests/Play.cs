@@ -29,6 +29,31 @@ namespace Tests
             return Run(NewSave(), all.ToArray());
         }
 
+        /// <summary>A fresh save, past the real-name check, whose day's missions hold <paramref name="desc"/>: new days
+        /// come (the game's daily step) until it is drawn.</summary>
+        public static string SaveWithMission(string desc)
+        {
+            var save = NewSave();
+            var all = new System.Collections.Generic.List<string>(ToLobby) { "tap PreviewUI/Canvas/btnMission", "dump MissionUI" };
+            var day = Run(save, all.ToArray());
+            for (int i = 0; i < 80 && !day.Contains(desc); i++)
+            {
+                Yesterday(save);
+                day = Run(save, "wait 8", "tap PreviewUI/Canvas/btnMission", "dump MissionUI");
+            }
+            Assert.Contains(desc, day);
+            return save;
+        }
+
+        /// <summary>Moves the saved last login back a day, so the next start is a new day.</summary>
+        public static void Yesterday(string save)
+        {
+            var file = Path.Combine(save, "prefs.json");
+            var p = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+            p["strings"]["lastLoginDay"] = DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
+            File.WriteAllText(file, p.ToString());
+        }
+
         public static string NewSave()
         {
             var dir = Path.Combine(Path.GetTempPath(), "mw-" + Guid.NewGuid().ToString("N"));
@@ -40,22 +65,50 @@ namespace Tests
         /// A printed game exception fails the test.</summary>
         public static string Run(string save, params string[] commands)
         {
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Game.exe");
-            var psi = new ProcessStartInfo("mono", $"\"{exe}\" \"{save}\"")
+            using (var s = new Session(save)) return s.Do(commands);
+        }
+
+        /// <summary>The player kept running on a save folder: each <see cref="Do"/> types commands and returns what
+        /// they printed (the first also what the start printed), so a test can choose its next move from the screen.</summary>
+        public sealed class Session : IDisposable
+        {
+            const string End = "dump ~";
+            readonly Process p;
+            readonly System.Threading.Tasks.Task<string> err;
+
+            public Session(string save)
             {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-                UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-            };
-            using (var p = Process.Start(psi))
+                var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Game.exe");
+                p = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{save}\"")
+                {
+                    RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+                    UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                });
+                err = p.StandardError.ReadToEndAsync();
+            }
+
+            public string Do(params string[] commands)
             {
-                var err = p.StandardError.ReadToEndAsync();
-                var outp = p.StandardOutput.ReadToEndAsync();
                 foreach (var c in commands) p.StandardInput.WriteLine(c);
+                p.StandardInput.WriteLine(End);
+                var text = new System.Text.StringBuilder();
+                var line = p.StandardOutput.ReadLineAsync();
+                while (line.Wait(240000) && line.Result != null && line.Result != "NOTFOUND ~")
+                {
+                    if (line.Result != "> " + End) text.Append(line.Result).Append('\n');
+                    line = p.StandardOutput.ReadLineAsync();
+                }
+                Assert.True(line.IsCompleted, "player did not answer");
+                Assert.DoesNotContain("EXCEPTION", text.ToString());
+                return text.ToString();
+            }
+
+            public void Dispose()
+            {
                 p.StandardInput.Close();
                 Assert.True(p.WaitForExit(240000), "player did not end");
-                var text = outp.Result + err.Result;
-                Assert.DoesNotContain("EXCEPTION", text);
-                return text;
+                Assert.DoesNotContain("EXCEPTION", err.Result);
+                p.Dispose();
             }
         }
 

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using TaltaNex;
 using Xunit;
 
@@ -18,10 +20,19 @@ namespace Tests
         {
             var save = Play.NewSave();
             var steps = new System.Collections.Generic.List<string>(Verify("张三", Adult));
-            steps.AddRange(new[] { "tap VerifyUI/Canvas/normal/btn", "wait 7", "dump", "tap HelpUI/Canvas/bg", "dump HelpUI",
+            steps.AddRange(new[] { "tap VerifyUI/Canvas/normal/btn", "wait 0.5", "dump LoadUI", "wait 1", "dump LoadUI/Canvas", "wait 5.5",
+                "dump", "tap HelpUI/Canvas/bg", "dump HelpUI",
                 "tap PreviewUI/Canvas/btnHelp", "dump HelpUI/Canvas" });
             var o = Play.Run(save, steps.ToArray());
             Assert.Contains("认证成功", Play.After(o, "dump VerifyUI"));
+            // The loading bar drains from full, its marker on it.
+            double Fill(string dump)
+            {
+                var m = Regex.Match(dump, @"(?m)^( *)_progress fill=([\d.]+) \[Image\]\n\1  _nodeEff$");
+                Assert.True(m.Success, dump);
+                return double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture);
+            }
+            Assert.True(Fill(Play.After(o, "dump LoadUI")) > Fill(Play.After(o, "dump LoadUI/Canvas")));
             var lobby = Play.After(o, "dump");
             Assert.Contains("PreviewUI", lobby);
             Assert.Contains("Dog screen=", lobby);

@@ -110,16 +110,6 @@ namespace UnityEngine
             if (n["sprite"] != null) SetOn(go, "sprite", typeof(Sprite), AssetStore.Load(typeof(Sprite), (string)n["sprite"]));
             if (n["value"] != null) SetOn(go, "value", typeof(float), (float)n["value"]);
             if (n["color"] != null) SetOn(go, "color", typeof(Color), FromToken(n["color"], typeof(Color)));
-            if (n["set"] is JObject sets)
-                foreach (var kv in sets)
-                {
-                    int dot = kv.Key.LastIndexOf('.');
-                    string tn = kv.Key.Substring(0, dot), mn = kv.Key.Substring(dot + 1);
-                    var target = go.comps.FirstOrDefault(c => c.GetType().Name == tn || c.GetType().FullName == tn)
-                        ?? throw new Exception($"Prefab {prefab}: node {go.name} has no component {tn}");
-                    var m = Member(target.GetType(), mn, null) ?? throw new Exception($"Prefab {prefab}: {tn} has no member {mn}");
-                    Set(target, mn, FromToken(kv.Value, m is PropertyInfo p ? p.PropertyType : ((FieldInfo)m).FieldType));
-                }
             foreach (var c in Expand(n["children"])) BuildNode(c, go.tr, prefab);
             return go;
         }
