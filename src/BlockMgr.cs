@@ -83,11 +83,11 @@ namespace TaltaNex
                     if (!_blockMap[i][j].isInLevelMap)
                     {
                         // 这样算，把关卡的中线定在正中央
-                        float posX = j - GetMatrixLen() / 2;
-                        float posZ = i - GetMatrixLen(true) / 2;
+                        float posX = j - GetMatrixLen(true) / 2;
+                        float posZ = i - GetMatrixLen() / 2;
 
                         // GetMatrixLen returns float, so the halving is not truncated: with 5
-                        // rows, column 0 gets posX -2.5 and column 4 gets 1.5.
+                        // columns, column 0 gets posX -2.5 and column 4 gets 1.5.
                         _blockMap[i][j].transform.localPosition = new Vector3(posX * scale, 0, posZ * scale);
                     }
                 }

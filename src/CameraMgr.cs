@@ -140,15 +140,15 @@ namespace TaltaNex
 
         public void MoveZ(bool isUp)
         {
-            _camera.DOKill();
+            _camera.transform.DOKill(true);
             var pos = _camera.transform.localPosition;
-            // Moves one unit from the current position, which may be mid-tween, so rapid calls
-            // step from wherever the camera is.
+            // An earlier camera tween is completed first, so the move steps one unit from where
+            // that tween ends.
             _camera.transform.DOLocalMoveZ(pos.z + (isUp ? 1 : -1), 0.6f).SetEase(Ease.Linear);
         }
         public void MoveX(bool isLeft)
         {
-            _camera.DOKill();
+            _camera.transform.DOKill(true);
             var pos = _camera.transform.localPosition;
             _camera.transform.DOLocalMoveX(pos.x + (isLeft ? -1 : 1), 0.6f).SetEase(Ease.Linear);
         }
@@ -165,7 +165,7 @@ namespace TaltaNex
 
         public void TweenCameraPos(Vector3 pos, int cameraHeight, int cameraDegree, float time = 0.6f, System.Action callback = null)
         {
-            _camera.DOKill();
+            _camera.transform.DOKill(true);
             _camera.transform.DORotate(new Vector3(cameraDegree, 0, 0), time).SetEase(Ease.Linear);
             Vector3 cameraPos = new Vector3(0, cameraHeight * Mathf.Sin(Mathf.Deg2Rad * cameraDegree), -cameraHeight * Mathf.Cos(Mathf.Deg2Rad * cameraDegree));
             // Rotation and move run linearly over the same time; the callback fires when the move

@@ -187,7 +187,7 @@ namespace TaltaNex
             _myRole.SetPointerDown(() =>
             {
                 // Stops the spring-back tween so it does not fight the new drag.
-                _myRole.DOKill();
+                _myRole.GetTransform().DOKill();
                 _startX = Input.mousePosition.x;
                 _enableRotate = true;
             });

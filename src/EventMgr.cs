@@ -80,21 +80,22 @@ namespace TaltaNex {
 
         public  bool RemoveListener( string caller)
         {
+            bool removed = false;
             foreach (var kv in _listeners)
             {
                 foreach (var value in kv.Value)
                 {
                     if (caller == value.Key)
                     {
-                        // Returning right away is required, because continuing the foreach over a
-                        // modified dictionary would throw. Only the first key containing the
-                        // caller is cleared.
+                        // Breaking right away is required, because continuing the foreach over a
+                        // modified dictionary would throw. The caller is cleared from every key.
                         _listeners[kv.Key].Remove(value.Key);
-                        return true;
+                        removed = true;
+                        break;
                     }
                 }
             }
-            return false;
+            return removed;
         }
 
         public  bool RemoveListener(string key,string caller)

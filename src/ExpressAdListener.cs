@@ -22,6 +22,8 @@ namespace TaltaNex
         public void OnError(int code, string message)
         {
             Debug.LogError("onExpressAdError: " + message);
+            if (type == 2) sdkMgr.intersitialLoading = false;
+            if (type == 1) sdkMgr.bannerLoading = false;
         }
 
         public void OnExpressAdLoad(List<ExpressAd> ads)
@@ -104,7 +106,7 @@ namespace TaltaNex
                     break;
                 case 1:
                     {
-                        sdkMgr.expressBannerAd.Dispose();
+                        sdkMgr.expressBannerAd?.Dispose();
                         sdkMgr.expressBannerAd = null;
                     }
                     break;

@@ -20,6 +20,7 @@ namespace TaltaNex
         public void OnError(int code, string message)
         {
             Debug.LogError("OnFullScreenError: " + message);
+            _sdkMgr.fullScreenLoading = false;
         }
 
         public void OnFullScreenVideoAdLoad(FullScreenVideoAd ad)

@@ -81,9 +81,9 @@ namespace TaltaNex
                 return 2;
             }
 
-            // Only calendar years are compared; month and day are ignored. Return codes: 0 valid,
-            // 1 bad ID, 2 bad name, 3 under 18.
-            if (DateTime.Now.Year - int.Parse(id18.Substring(6, 4)) < 18)
+            // The birth date (yyyyMMdd) is compared with the date 18 years ago. Return codes:
+            // 0 valid, 1 bad ID, 2 bad name, 3 under 18.
+            if (int.Parse(DateTime.Now.AddYears(-18).ToString("yyyyMMdd")) < int.Parse(id18.Substring(6, 8)))
             {
                 return 3;
             }

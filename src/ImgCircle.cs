@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Sprites;
 using UnityEngine.UI;
 
 /// <summary>
@@ -24,7 +25,7 @@ public class ImgCircle : Image
         float width = rectTransform.rect.width;
         float height = rectTransform.rect.height;
 
-        var centerUV = Vector4.zero;
+        var centerUV = sprite != null ? DataUtility.GetOuterUV(sprite) : Vector4.zero;
         float halfUV_X = (centerUV.x + centerUV.z) * 0.5f;
         float halfUV_Y = (centerUV.y + centerUV.w) * 0.5f;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Sprites;
 using UnityEngine.UI;
 
 
@@ -9,7 +10,7 @@ public class ImgTriangle : Image
         vh.Clear();
         var width = rectTransform.rect.width;
         var height = rectTransform.rect.height;
-        var centerUV = Vector4.zero;
+        var centerUV = sprite != null ? DataUtility.GetOuterUV(sprite) : Vector4.zero;
         var halfUV_X = (centerUV.x + centerUV.z) * 0.5f;
         var halfUV_Y = (centerUV.y + centerUV.w) * 0.5f;
         var mulUV_X = (centerUV.z - centerUV.x) / 2;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace TaltaNex
 {
     /// <summary>
-    /// Country picker built once in OnInit with 217 flags, named "flag (1)" to "flag (217)".
+    /// Country picker built once in OnInit with 218 flags, named "flag (1)" to "flag (218)".
     /// </summary>
     public class ModifyCountryUI : BaseUI
     {
@@ -30,7 +30,7 @@ namespace TaltaNex
             string country = DbMgr.Instance().ReadMyCountry();
             country = country.Substring(1, country.Length - 1);
             country = country.Remove(country.Length - 1, 1);
-            // The upper bound is exclusive, so 218 is never created.
+            // The upper bound is exclusive, so the last flag is 218, the default country.
             for (int i = 1; i < 219; i++)
             {
                 Transform t = Instantiate(itemPrefab, content).transform;

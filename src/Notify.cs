@@ -9,6 +9,7 @@ namespace TaltaNex
     public class Notify : BaseUI
     {
         public Text desc;
+        private Task _closeTask;
 
         public Notify() : base(EnumsUI.Notify)
         {
@@ -37,7 +38,8 @@ namespace TaltaNex
                 desc.text = "";
             }
 
-            Scheduler.Instance.ScheduleOnce(() => { CloseSelf<Notify>(); }, 1);
+            Scheduler.Instance.UnSchedule(_closeTask, false);
+            _closeTask = Scheduler.Instance.ScheduleOnce(() => { CloseSelf<Notify>(); }, 1);
         }
 
         public override void OnClose()

@@ -21,6 +21,7 @@ namespace TaltaNex
         public void OnError(int code, string message)
         {
             Debug.LogError("OnRewardError: " + message);
+            _sdkMgr.rewardLoading = false;
         }
 
         public void OnRewardVideoAdLoad(RewardVideoAd ad)
@@ -93,7 +94,7 @@ namespace TaltaNex
             Debug.Log("again rewardVideoAd verify:" + rewardVerify + " amount:" + rewardAmount + " name:" + rewardName);
         }
     }
-    public sealed class RewardAdInteractionListener : MonoBehaviour, IRewardAdInteractionListener
+    public sealed class RewardAdInteractionListener : IRewardAdInteractionListener
     {
         private SDKMgr _sdkMgr;
 

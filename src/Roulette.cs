@@ -106,7 +106,7 @@ namespace TaltaNex
             int curTimes = times - 1;
             SimpleStorage.Instance().SetInt(prefName.drawTimes.ToString(), curTimes);
 
-            plane.DORotate(new Vector3(0, 0, rotation), 5f).SetEase(Ease.OutCirc).onComplete = () =>
+            plane.DORotate(new Vector3(0, 0, rotation), 5f, RotateMode.FastBeyond360).SetEase(Ease.OutCirc).onComplete = () =>
             {
                 btnStartGray.gameObject.SetActive(curTimes <= 0);
                 imgAd.SetActive(curTimes > 0 && curTimes < 3);

@@ -89,7 +89,7 @@ namespace TaltaNex
         {
             fill.SetActive(false);
             load.SetActive(true);
-            load.GetComponent<RectTransform>().DORotate(Vector3.back * 360 * times, times, RotateMode.Fast).SetEase(Ease.Linear).onComplete = () =>
+            load.GetComponent<RectTransform>().DORotate(Vector3.back * 360 * times, times, RotateMode.FastBeyond360).SetEase(Ease.Linear).onComplete = () =>
                     {
                         load.SetActive(false);
                         cb();

@@ -113,6 +113,17 @@ namespace Tests
             var time = Regex.Split(Play.After(o, "dump MissionUI"), @"item\d ").Single(i => i.Contains("游戏时长"));
             Assert.Contains("progress text=\"0/", time);   // the challenge is no level play time
         }
+
+        [Fact]
+        public void HomeWhileTheCameraStillTurnsToTheChallengeFramesTheLobby()
+        {
+            var o = Play.FromLobby("dump Map/PlayersNode", "tap PreviewUI/Canvas/btnInfinite", "wait 0.2", "tap MainUI/Canvas/btnPause",
+                "tap SettingMain/Canvas/bg/btnGroup/btnHome", "wait 3", "dump Map(Clone)/PlayersNode");
+            var lobby = Regex.Match(Play.After(o, "dump Map/PlayersNode"), @"Dog screen=\S+").Value;
+            Assert.NotEqual("", lobby);
+            Assert.Contains(lobby, Play.After(o, "dump Map(Clone)/PlayersNode"));
+        }
+
         [Fact]
         public void ARestartThenAWinFinishesTheChallenge()
         {

@@ -27,12 +27,13 @@ namespace Tests
         {
             var save = Play.NewSave();
             var o = Play.Run(save, Play.ToLobby.Concat(new[] { "tap PreviewUI/Canvas/btnRoulette", "wait 1", "dump Roulette",
-                "tap Roulette/Canvas/btnStart", "wait 6", "dump Rewards", "tap Rewards/Canvas/bg", "tap Roulette/Canvas/bg", "wait 2",
-                "dump PreviewUI/Canvas/numGold" }).ToArray());
+                "tap Roulette/Canvas/btnStart", "wait 2", "dump Roulette/Canvas/plane", "wait 4", "dump Rewards", "tap Rewards/Canvas/bg",
+                "tap Roulette/Canvas/bg", "wait 2", "dump PreviewUI/Canvas/numGold" }).ToArray());
             var wheel = Play.After(o, "dump Roulette");
             Assert.Equal(10, Count(wheel, "[ItemRoulette]"));
             Assert.Matches("hub mesh=\\d+/\\d+ \\[ImgCircle\\]", wheel);
             Assert.Matches("pointer mesh=\\d+/\\d+ \\[ImgTriangle\\]", wheel);
+            Assert.Matches(@"(?m)^plane rot=\(0,0,-\d{4,}", Play.After(o, "dump Roulette/Canvas/plane"));   // whole turns, not the shortest way
             var prize = Play.After(o, "dump Rewards");
             int num = int.Parse(Regex.Match(prize, "num text=\"x(\\d+)\"").Groups[1].Value);
             var prefs = Prefs(save);

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using TaltaNex;
 using UnityEngine;
 using Xunit;
@@ -25,6 +27,16 @@ namespace Tests
         public void CheckValidGivesItsCode(string name, string id, int code)
         {
             Assert.Equal(code, IDMgr.CheckValid(id, name));
+        }
+
+        [Fact]
+        public void CheckValidCountsTheBirthdayNotOnlyTheYear()
+        {
+            // Eighteen tomorrow is under age, eighteen yesterday of age; each check character is tried.
+            int[] Codes(int days) => "0123456789X".Select(c => IDMgr.CheckValid(
+                "110105" + DateTime.Now.AddYears(-18).AddDays(days).ToString("yyyyMMdd") + "123" + c, "张三")).ToArray();
+            Assert.Contains(EnumVerifyID.AgeLow, Codes(1));
+            Assert.Contains(EnumVerifyID.Verify, Codes(-1));
         }
 
         static int Count(string table)
@@ -92,6 +104,14 @@ namespace Tests
             EventMgr.Instance().Broadcast("Ping");
             Assert.Equal(1, help);
             Assert.False(EventMgr.Instance().Broadcast("Nobody"));
+            // One removal clears the caller from every key it listens to.
+            EventMgr.Instance().AddListener("Pong", EnumsUI.HelpUI, _ => help++);
+            EventMgr.Instance().RemoveListener(EnumsUI.HelpUI);
+            ui = UIMgr.Instance().Open<HelpUI>(EnumsUI.HelpUI);
+            EventMgr.Instance().Broadcast("Ping");
+            EventMgr.Instance().Broadcast("Pong");
+            ui.CloseSelf<HelpUI>();
+            Assert.Equal(1, help);
         }
 
         [Fact]

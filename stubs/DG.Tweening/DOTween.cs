@@ -50,14 +50,23 @@ namespace DG.Tweening
             });
         }
 
-        // Euler angles go linearly from the current ones to endValue, so a turn of 360*n is seen whole.
+        // Euler angles go linearly from the current rotation's: FastBeyond360 to endValue, so a turn of
+        // 360*n is seen whole; Fast the shortest way to the same place, never a whole turn.
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new Tweener(target, duration, () =>
             {
-                Vector3 from = target.eulerAngles;
-                return v => target.eulerAngles = Lerp(from, endValue, v);
+                Vector3 from = target.rotation.eulerAngles;
+                Vector3 to = mode == RotateMode.FastBeyond360 ? endValue
+                    : from + new Vector3(Shortest(from.x, endValue.x), Shortest(from.y, endValue.y), Shortest(from.z, endValue.z));
+                return v => target.eulerAngles = Lerp(from, to, v);
             });
+        }
+
+        private static float Shortest(float from, float to)
+        {
+            float d = (to - from) % 360;
+            return d > 180 ? d - 360 : d < -180 ? d + 360 : d;
         }
 
         private static Vector3 Lerp(Vector3 from, Vector3 to, float v)
@@ -70,10 +79,10 @@ namespace DG.Tweening
             return v >= 1 ? to : from + (to - from) * v;
         }
 
-        // Kills the tweens started on target; for a component also those started on its transform.
+        // Kills the tweens started on target itself: a component's are not those of its transform.
         public static int DOKill(this Component target, bool complete = false)
         {
-            return TweenRunner.Kill(target, target ? target.transform : null, complete);
+            return TweenRunner.Kill(target, complete);
         }
     }
 }

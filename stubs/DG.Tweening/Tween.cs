@@ -98,14 +98,14 @@ namespace DG.Tweening
             catch (Exception e) { EngineHost.Report(e); }
         }
 
-        // Kills the live tweens whose target is one of the given objects; with complete they jump to
-        // their end value and run onComplete.
-        internal static int Kill(object a, object b, bool complete)
+        // Kills the live tweens whose target is the given object; with complete they jump to their end
+        // value and run onComplete.
+        internal static int Kill(object target, bool complete)
         {
             int n = 0;
             foreach (var t in _live.ToArray())
             {
-                if (!t.active || t.target == null || !(ReferenceEquals(t.target, a) || ReferenceEquals(t.target, b))) continue;
+                if (!t.active || t.target == null || !ReferenceEquals(t.target, target)) continue;
                 n++;
                 if (!complete) { Stop(t); continue; }
                 try { t.Apply(1); }

@@ -279,6 +279,9 @@ namespace UnityPlayer
                 var p = Camera.main.WorldToScreenPoint(go.transform.position);
                 sb.Append(" screen=(").Append(Mathf.RoundToInt(p.x)).Append(',').Append(Mathf.RoundToInt(p.y)).Append(')');
             }
+            var rot = go.transform.localEulerAngles;
+            if (InUI(go.transform) && rot != Vector3.zero)
+                sb.Append(" rot=(").Append(F(rot.x)).Append(',').Append(F(rot.y)).Append(',').Append(F(rot.z)).Append(')');
             foreach (var g in comps.OfType<Graphic>().Where(On))
             {
                 var m = g.GetType().GetMethod("OnPopulateMesh", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's assets and simple components: Animator, Renderer, MeshRenderer,
 // Material, Shader, Sprite, Texture, Texture2D, RenderTexture, AudioClip, AudioSource, TextAsset, Canvas,
-// RenderMode, Resources (Unity engine is not available here).
+// RenderMode, Resources, Sprites.DataUtility (Unity engine is not available here).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -134,5 +134,14 @@ namespace UnityEngine
             }
             return texts[path] = t;
         }
+    }
+}
+
+namespace UnityEngine.Sprites
+{
+    public static class DataUtility
+    {
+        // Every sprite here covers its whole texture (no atlases), so its outer UV is the unit square.
+        public static Vector4 GetOuterUV(Sprite sprite) => new Vector4(0, 0, 1, 1);
     }
 }
