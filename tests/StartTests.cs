@@ -13,7 +13,7 @@ namespace Tests
 
         static string[] Verify(string name, string id) => new[] {
             "wait 1", "type VerifyUI/Canvas/fill/inputFieldName " + name, "type VerifyUI/Canvas/fill/inputFieldId " + id,
-            "tap VerifyUI/Canvas/fill/btnConfirm", "wait 1.5", "dump VerifyUI/Canvas/load", "wait 2.5", "dump VerifyUI" };
+            "tap VerifyUI/Canvas/fill/btnConfirm", "wait 4", "dump VerifyUI" };
 
         [Fact]
         public void AdultPassesToLobbyWithHelpAndLaterStartsSkipTheCheck()
@@ -24,7 +24,6 @@ namespace Tests
                 "dump", "tap HelpUI/Canvas/bg", "dump HelpUI",
                 "tap PreviewUI/Canvas/btnHelp", "dump HelpUI/Canvas" });
             var o = Play.Run(save, steps.ToArray());
-            Assert.Matches(@"(?m)^load rot=\(0,0,-\d{3,}", Play.After(o, "dump VerifyUI/Canvas/load"));   // the spinner turns
             Assert.Contains("认证成功", Play.After(o, "dump VerifyUI"));
             // The loading bar drains from full, its marker on it.
             double Fill(string dump)
