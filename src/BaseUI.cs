@@ -33,7 +33,7 @@ namespace TaltaNex
         //移除这个UI注册的所有事件
         public virtual void OnDispose()
         {
-            while (EventMgr.Instance().RemoveListener(_uiname)) { }
+            EventMgr.Instance().RemoveListener(_uiname);
         }
 
         public void CloseSelf<T>() where T : BaseUI
