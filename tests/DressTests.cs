@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 10: dress-up (DressMain over the lobby).</summary>
+    /// <summary>Dress-up (DressMain over the lobby).</summary>
     public class DressTests
     {
         const string Dress = "DressMain/Canvas/", Item = Dress + "list/Viewport/Content/Panel(Clone)";

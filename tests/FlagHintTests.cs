@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 5: in a level, the flag tool and the bomb hint (level 1: bomb at row 1 col 2).</summary>
+    /// <summary>In a level, the flag tool and the bomb hint (level 1: bomb at row 1 col 2).</summary>
     public class FlagHintTests
     {
         // Into level 1 and one step up: the role stands on row 0 col 2, the bomb lies just ahead.

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 6: the infinite challenge.</summary>
+    /// <summary>The infinite challenge.</summary>
     [Collection("engine")]
     public class InfiniteTests
     {

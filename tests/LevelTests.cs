@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 4: playing a level through the player (level 1: role at row -1, column 2; bomb at row 1, column 2).</summary>
+    /// <summary>Playing a level through the player (level 1: role at row -1, column 2; bomb at row 1, column 2).</summary>
     public class LevelTests
     {
         static readonly string[] Up = { "swipe 0 150", "wait 1" };

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 9: the daily login, the daily missions and the lucky wheel.</summary>
+    /// <summary>The daily login, the daily missions and the lucky wheel.</summary>
     public class MissionWheelTests
     {
         const string Missions = "tap PreviewUI/Canvas/btnMission";

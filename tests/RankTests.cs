@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 8: the ranking, through the player.</summary>
+    /// <summary>The ranking, through the player.</summary>
     public class RankTests
     {
         const string Me = "10000100";

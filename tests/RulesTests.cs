@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 2: the rules the jobs rest on, called directly.</summary>
+    /// <summary>The rules the jobs rest on, called directly.</summary>
     [Collection("engine")]
     public class RulesTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 3: the real-name check, the loading, the lobby and help.</summary>
+    /// <summary>The real-name check, the loading, the lobby and help.</summary>
     public class StartTests
     {
         const string Adult = "110105199003071239", Minor = "110105201503071235";
