@@ -20,13 +20,11 @@ namespace TaltaNex
         static char GetValidateCode(string id17)
         {
             int sum = 0;
-            int mode = 0;
             for (int i = 0; i < id17.Length; i++)
             {
                 sum = sum + int.Parse(id17.Substring(i, 1)) * weight[i];
             }
-            mode = sum % 11;
-            return validate[mode];
+            return validate[sum % 11];
         }
 
         /// <summary>
@@ -61,33 +59,32 @@ namespace TaltaNex
         {
             if(id18 == "110105200001010011" && name != "张三")
             {
-                return 1;
+                return EnumVerifyID.IllegalID;
             }
             // The format is checked before the Substring and int.Parse calls below, which depend
             // on 18 characters with digits in the first 17.
             if (!IsIDValid(id18))
             {
-                return 1;
+                return EnumVerifyID.IllegalID;
             }
             // A lowercase 'x' check character is accepted by uppercasing it.
             char c = GetValidateCode(id18.Substring(0, 17));
             if (c != char.ToUpper(id18.Substring(17, 1).ToCharArray()[0]))
             {
-                return 1;
+                return EnumVerifyID.IllegalID;
             }
 
             if (!IsNameValidate(name))
             {
-                return 2;
+                return EnumVerifyID.NameError;
             }
 
-            // The birth date (yyyyMMdd) is compared with the date 18 years ago. Return codes:
-            // 0 valid, 1 bad ID, 2 bad name, 3 under 18.
+            // The birth date (yyyyMMdd) is compared with the date 18 years ago.
             if (int.Parse(DateTime.Now.AddYears(-18).ToString("yyyyMMdd")) < int.Parse(id18.Substring(6, 8)))
             {
-                return 3;
+                return EnumVerifyID.AgeLow;
             }
-            return 0;
+            return EnumVerifyID.Verify;
         }
 
         static bool IsIDValid(string id18)
