@@ -144,13 +144,13 @@ namespace TaltaNex
             var pos = _camera.transform.localPosition;
             // An earlier camera tween is completed first, so the move steps one unit from where
             // that tween ends.
-            _camera.transform.DOLocalMoveZ(pos.z + (isUp ? 1 : -1), 0.6f).SetEase(Ease.Linear);
+            _camera.transform.DOLocalMoveZ(pos.z + (isUp ? 1 : -1), Consts.cameraMoveTime).SetEase(Ease.Linear);
         }
         public void MoveX(bool isLeft)
         {
             _camera.transform.DOKill(true);
             var pos = _camera.transform.localPosition;
-            _camera.transform.DOLocalMoveX(pos.x + (isLeft ? -1 : 1), 0.6f).SetEase(Ease.Linear);
+            _camera.transform.DOLocalMoveX(pos.x + (isLeft ? -1 : 1), Consts.cameraMoveTime).SetEase(Ease.Linear);
         }
         /// <summary>
         /// Places the camera cameraHeight units from pos, behind it on -z and raised at
@@ -163,7 +163,7 @@ namespace TaltaNex
             _camera.transform.localPosition = pos + cameraPos;
         }
 
-        public void TweenCameraPos(Vector3 pos, int cameraHeight, int cameraDegree, float time = 0.6f, System.Action callback = null)
+        public void TweenCameraPos(Vector3 pos, int cameraHeight, int cameraDegree, float time = Consts.cameraMoveTime, System.Action callback = null)
         {
             _camera.transform.DOKill(true);
             _camera.transform.DORotate(new Vector3(cameraDegree, 0, 0), time).SetEase(Ease.Linear);
@@ -184,10 +184,10 @@ namespace TaltaNex
             var pos = RoleMgr.Instance().GetMyRole().GetTransform().position;
             SetPos(pos, _cameraHeight, _cameraDegree);
         }
-        public void FollowRole(int height, int camera)
+        public void FollowRole(int height, int degree)
         {
             var pos = RoleMgr.Instance().GetMyRole().GetTransform().position;
-            SetPos(pos, height, camera);
+            SetPos(pos, height, degree);
         }
 
         public void SetRotation(Vector3 rotation)
@@ -197,7 +197,7 @@ namespace TaltaNex
         public void TweenFollowRole(System.Action callback = null)
         {
             var pos = RoleMgr.Instance().GetMyRole().GetTransform().position;
-            TweenCameraPos(pos, _cameraHeight, _cameraDegree,0.6f, callback);
+            TweenCameraPos(pos, _cameraHeight, _cameraDegree,Consts.cameraMoveTime, callback);
         }
         public void TweenFollowRole(float time,System.Action callback=null)
         {
@@ -207,7 +207,7 @@ namespace TaltaNex
         public void TweenFollowRole(int height, int degree, System.Action callback = null)
         {
             var pos = RoleMgr.Instance().GetMyRole().GetTransform().position;
-            TweenCameraPos(pos, height , degree, 0.6f, callback);
+            TweenCameraPos(pos, height , degree, Consts.cameraMoveTime, callback);
         }
 
         public void TweenUp(System.Action callback)
@@ -215,7 +215,7 @@ namespace TaltaNex
             var pos = RoleMgr.Instance().GetMyRole().GetTransform().position;
             // 12 units at 45 degrees lifts the camera to an offset of (0, 8.49, -8.49) over one
             // second.
-            TweenCameraPos(pos, 12, 45, 1, () =>
+            TweenCameraPos(pos, Consts.heightNextLv, Consts.degreeNextLv, Consts.timeNextLv, () =>
             {
                 if (callback != null)
                 {

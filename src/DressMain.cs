@@ -121,7 +121,7 @@ namespace TaltaNex
             RoleMgr.Instance().ChangeRole(curRole, ref _lastRole, false);
             _lastRole.SetPos(_hidePos);
             Vector3 pos = curRole.GetTransform().position;
-            CameraMgr.Instance.TweenCameraPos(new Vector3(pos.x, pos.y, pos.z + 12), _cameraHeight, _cameraDegree, 0.6f);
+            CameraMgr.Instance.TweenCameraPos(new Vector3(pos.x, pos.y, pos.z + 12), _cameraHeight, _cameraDegree, Consts.cameraMoveTime);
             // Saved before the camera tween so OnClose can tween back to the previous view.
             _preCameraHeight = (int)param[1];
             _preCameraDegree = (int)param[2];
@@ -143,7 +143,7 @@ namespace TaltaNex
             // with the wear button.
             RoleMgr.Instance().ChangeRole(_lastRole, true);
             Vector3 pos = RoleMgr.Instance().GetMyRole().GetTransform().position;
-            CameraMgr.Instance.TweenCameraPos(new Vector3(pos.x, pos.y, pos.z + 6), _preCameraHeight, _preCameraDegree, 0.6f);
+            CameraMgr.Instance.TweenCameraPos(new Vector3(pos.x, pos.y, pos.z + 6), _preCameraHeight, _preCameraDegree, Consts.cameraMoveTime);
             ui.gameObject.SetActive(true);
             ui = null;
             // Sets the last category to skin, so a first refresh for skin on the next open is

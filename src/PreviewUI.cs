@@ -95,7 +95,7 @@ namespace TaltaNex
             }
             else
             {
-                CameraMgr.Instance.TweenCameraPos(cameraPos, _cameraHeight, _cameraDegree, 0.6f);
+                CameraMgr.Instance.TweenCameraPos(cameraPos, _cameraHeight, _cameraDegree, Consts.cameraMoveTime);
                 myRole.TweenRotation(new Vector3(0, 180, 0), 0.6f);
             }
 
@@ -116,7 +116,7 @@ namespace TaltaNex
         {
             base.OnClose();
             CameraMgr.Instance.SetLightStr(1);
-            float tween = isInfinite ? 1.2f : 0.6f;
+            float tween = isInfinite ? Consts.cameraInfinitMoveTime : Consts.cameraMoveTime;
             CameraMgr.Instance.TweenFollowRole(tween);
             RoleMgr.Instance().GetMyRole().TweenRotation(Vector3.zero, tween);
             UIMgr.Instance().PushUIObj(_myRole);
