@@ -87,14 +87,14 @@ namespace TaltaNex
                     _task = Scheduler.Instance.Schedule(() =>
                     {
                         // Pre-increment means the first tick shows 9 and the tenth shows 0.
-                        _bombText.text = (10 - (++times)).ToString();
-                        if (times >= 10)
+                        _bombText.text = (Consts.showBombTime - (++times)).ToString();
+                        if (times >= Consts.showBombTime)
                         {
                             act();
                             int[] curPos = RoleMgr.Instance().GetMyRolePos();
                             BlockMgr.Instance().UpdateSurroundBlocks(curPos[1], curPos[0]);
                         }
-                    }, 1f, 10, act);
+                    }, 1f, Consts.showBombTime, act);
                     // Mission progress is only pushed after the ad callback fires, not on a plain
                     // click.
                     MissionMgr.Instance().PushMissionProgress(missionIndex.mission7, 1);
@@ -121,12 +121,12 @@ namespace TaltaNex
 
         public void RefreshNormal()
         {
-            int curLvStr = int.Parse(DbMgr.Instance().GetCurLv());
-            levels.text = curLvStr.ToString();
+            int curLv = int.Parse(DbMgr.Instance().GetCurLv());
+            levels.text = curLv.ToString();
             // Level 1 has no previous level, so the previous-level group is hidden.
-            _lastLevelShow.SetActive(curLvStr > 1);
-            lastLevel.text = curLvStr - 1 < 0 ? "" : (curLvStr - 1).ToString();
-            nextLevel.text = (curLvStr + 1).ToString();
+            _lastLevelShow.SetActive(curLv > 1);
+            lastLevel.text = curLv - 1 < 0 ? "" : (curLv - 1).ToString();
+            nextLevel.text = (curLv + 1).ToString();
             levels.transform.parent.gameObject.SetActive(true);
             // Start of play time, read back in OnClose to count whole minutes played.
             curTime = TimeMgr.GetCurStamp(true);
@@ -136,13 +136,13 @@ namespace TaltaNex
         {
             base.OnClose();
             // Whole minutes since RefreshNormal. For example, 150 seconds gives 2.
-            int stamp = (TimeMgr.GetCurStamp(true) - curTime) / 60;
+            int minutes = (TimeMgr.GetCurStamp(true) - curTime) / 60;
             // Infinite mode never counts toward this mission, and progress is only pushed when the
             // minutes exceed the mission condition.
             if (!InfiniteChanllenge.Instance().isInInfinite &&
-                stamp > MissionMgr.Instance().GetMission(missionIndex.mission6).condition)
+                minutes > MissionMgr.Instance().GetMission(missionIndex.mission6).condition)
             {
-                MissionMgr.Instance().PushMissionProgress(missionIndex.mission6, stamp);
+                MissionMgr.Instance().PushMissionProgress(missionIndex.mission6, minutes);
             }
 
             // Stops a running bomb countdown so its callbacks do not fire after the screen closes.
@@ -159,8 +159,7 @@ namespace TaltaNex
             btnShowBomb.interactable = !isGrey;
             // The alpha changes only from 1 to 0.99, so the grey look depends on the material
             // rather than on visible transparency.
-            float tmp = isGrey ? 0.99f : 1f;
-            _btnImg.material.color = new Color(col.r, col.g, col.b, tmp);
+            _btnImg.material.color = new Color(col.r, col.g, col.b, isGrey ? 0.99f : 1f);
         }
 
         public override void OnDispose()
