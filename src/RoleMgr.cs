@@ -173,16 +173,16 @@ namespace TaltaNex
         /// </summary>
         void AfterMove(Role role)
         {
-            int oldPosX = role.pos[0];
+            int newPosX = role.pos[0];
             int newPosY = role.pos[1];
             role.AfterWrapNode();
             if (newPosY >= BlockMgr.Instance().GetMatrixLen(false))
             {
-                CheckArrive(role, oldPosX, newPosY);
+                CheckArrive(role, newPosX, newPosY);
                 return;
             }
-            CheckRoleBombed(role, oldPosX, newPosY);
-            BlockMgr.Instance().UpdateSurroundBlocks(newPosY, oldPosX);
+            CheckRoleBombed(role, newPosX, newPosY);
+            BlockMgr.Instance().UpdateSurroundBlocks(newPosY, newPosX);
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace TaltaNex
                     ObjPool.Instance().PushItem("Boom", go);
                     UIMgr.Instance().Open<SummaryUI>("SummaryUI", new object[] {false, role});
                 },
-                1.5f,
+                Consts.deadTime,
                 () =>
                 {
                     ObjPool.Instance().PushItem("Boom", go);
@@ -309,7 +309,6 @@ namespace TaltaNex
         /// </summary>
         void CheckArrive(Role role, int x, int y)
         {
-            BlockData bd = BlockMgr.Instance().GetBlockData(y, x);
             if (y == BlockMgr.Instance().GetMatrixLen(false))
             {
                 AfterArrive(role);
@@ -415,10 +414,10 @@ namespace TaltaNex
             Scheduler.Instance.UnScheduleAll();
             RoleMgr.Instance().GetMyRole().transform.parent.DOKill();
             UIMgr.Instance().GetUI<MainUI>("MainUI").CloseSelf<MainUI>();
-            InfiniteChanllenge ifinitm = InfiniteChanllenge.Instance();
-            if (ifinitm.isInInfinite)
+            InfiniteChanllenge infinite = InfiniteChanllenge.Instance();
+            if (infinite.isInInfinite)
             {
-                ifinitm.ClearBlockMap();
+                infinite.ClearBlockMap();
                 BlockMgr.Instance().GenBlockMap();
             }
             else
