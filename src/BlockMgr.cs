@@ -11,9 +11,9 @@ namespace TaltaNex
     /// </summary>
     public  class BlockMgr
     {
-        private float size = 1;
+        private float size = Consts.blockSize;
         public string curLv { get; set; }
-        private float scale = 1;
+        private float scale = Consts.blockScale;
         [HideInInspector]
         public bool isShowBomb = false;
         private GameObject curMap;
@@ -23,7 +23,7 @@ namespace TaltaNex
         private List<Block> endBlocks = new List<Block>();
         Dictionary<int, Dictionary<int, Block>> _blockMap = new Dictionary<int, Dictionary<int, Block>>();
         static BlockMgr _instance;
-        string curLevel = prefName.curLevel.ToString();
+        string curLevelKey = prefName.curLevel.ToString();
         public static BlockMgr Instance()
         {
             if (_instance == null)
@@ -131,11 +131,11 @@ namespace TaltaNex
         {
             // At the last level nothing happens. The stored level must parse as an int. The next
             // level is curLv + 1, not the stored value + 1.
-            if (int.Parse(SimpleStorage.Instance().GetString(curLevel)) >= LevelConfig.GetMaxLv())
+            if (int.Parse(SimpleStorage.Instance().GetString(curLevelKey)) >= LevelConfig.GetMaxLv())
             {
                 return;
             }
-            SimpleStorage.Instance().SetString(curLevel, (int.Parse(curLv) + 1).ToString());
+            SimpleStorage.Instance().SetString(curLevelKey, (int.Parse(curLv) + 1).ToString());
             DbMgr.Instance().UpdateMyInfoIntoRobot();
             AnimNextLevelMgr.Instance().PlayAnim();
         }
@@ -279,25 +279,25 @@ namespace TaltaNex
 
         public void ShowCanFlag()
         {
-            IsShowFlag(true);
+            SetCanFlag(true);
         }
         public void CancelCanFlag()
         {
-            IsShowFlag(false);
+            SetCanFlag(false);
         }
-        void IsShowFlag(bool isShow)
+        void SetCanFlag(bool isShow)
         {
             // Role position is [col, row]: index 1 is the row.
             var my = RoleMgr.Instance().GetMyRolePos();
             List<int> ind = GetSurroundIndex(my[1], my[0]);
             Dictionary<int, Dictionary<int, Block>> bm = GetBlockMap();
-            var i = ind[0];
-            var j = ind[1];
-            var k = ind[2];
-            var l = ind[3];
-            for (int m = i; m < k; m++)
+            var beginRow = ind[0];
+            var beginCol = ind[1];
+            var endRow = ind[2];
+            var endCol = ind[3];
+            for (int m = beginRow; m < endRow; m++)
             {
-                for (int n = j; n < l; n++)
+                for (int n = beginCol; n < endCol; n++)
                 {
                     if (isShow)
                     {
@@ -373,18 +373,18 @@ namespace TaltaNex
             int row = my[1];
             int col = my[0];
             List<int> ind = GetSurroundIndex(row, col);
-            var i = ind[0];
-            var j = ind[1];
-            var k = ind[2];
-            var l = ind[3];
+            var beginRow = ind[0];
+            var beginCol = ind[1];
+            var endRow = ind[2];
+            var endCol = ind[3];
             Dictionary<int, Dictionary<int, Block>> bm = GetBlockMap();
             // Like UpdateSurroundBlocks but over the plain 3x3 window and without recounting;
             // passing false clears every scanned cell.
-            for (int m = 0; m < k; m++)
+            for (int m = 0; m < endRow; m++)
             {
                 for (int n = 0; n < GetMatrixLen(true); n++)
                 {
-                    bool isIn = m >= i && m < k && n >= j && n < l;
+                    bool isIn = m >= beginRow && m < endRow && n >= beginCol && n < endCol;
                     if ((row == m && col == n) || (!isIn || bm[m][n].IsFlag()))
                     {
                         bm[m][n].ClearBombShow();
