@@ -67,14 +67,14 @@ namespace TaltaNex
                     sb.Append(col);
                     // Cells that exist in the Infinite prefab are reused, and missing cells are
                     // taken from the "Cube" pool.
-                    Transform block = curMap.transform.Find(sb.ToString());
+                    Transform childTs = curMap.transform.Find(sb.ToString());
 
                     // The builder is cleared after each lookup so it can be reused for the next
                     // path.
                     sb.Clear();
                    
-                    bool inlevel = block != null;
-                    Block b = inlevel ? block.GetComponent<Block>(): ObjPool.Instance().PopItem<Block>("Cube");
+                    bool inlevel = childTs != null;
+                    Block b = inlevel ? childTs.GetComponent<Block>(): ObjPool.Instance().PopItem<Block>("Cube");
 
                     b.isInLevelMap = inlevel;
 
