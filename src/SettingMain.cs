@@ -128,13 +128,13 @@ namespace TaltaNex
                 Application.OpenURL("http://studio.example");
             });
 
-            sliderShake.GetComponent<SliderExt>().pointerUp = new Action(() =>
+            sliderShake.GetComponent<SliderExt>().pointerUp = () =>
             {
                 UpdateSliderShake();
                 SimpleStorage.Instance().SetFloat(vibrate, sliderShake.value + 1);
-            });
+            };
 
-            sliderMusic.GetComponent<SliderExt>().pointerUp = new Action(() =>
+            sliderMusic.GetComponent<SliderExt>().pointerUp = () =>
             {
                 UpdateSliderMusic();
                 if (sliderMusic.value == 1)
@@ -152,7 +152,7 @@ namespace TaltaNex
                     AudioMgr.Instance.StopBGM();
                 }
                 SimpleStorage.Instance().SetFloat(bgmVolume, sliderMusic.value + 1);
-            });
+            };
 
             options.onValueChanged.AddListener((int index) =>
             {
@@ -179,14 +179,14 @@ namespace TaltaNex
             sliderMusic.GetComponent<SliderExt>().InitLastValue();
             UpdateSliderShake();
             UpdateSliderMusic();
-            bool isBgExist = UIMgr.Instance().GetUICounts(EnumsUI.PreviewUI) <= 0;
-            _btnGroup.anchoredPosition = new Vector2(0, isBgExist ? 0 : -200);
-            nameGroup.gameObject.SetActive(!isBgExist);
-            _title1.SetActive(isBgExist);
-            _title2.SetActive(!isBgExist);
-            btnHome.gameObject.SetActive(isBgExist);
-            btnRestart.gameObject.SetActive(isBgExist);
-            btnContinue.gameObject.SetActive(isBgExist);
+            bool isInLevel = UIMgr.Instance().GetUICounts(EnumsUI.PreviewUI) <= 0;
+            _btnGroup.anchoredPosition = new Vector2(0, isInLevel ? 0 : -200);
+            nameGroup.gameObject.SetActive(!isInLevel);
+            _title1.SetActive(isInLevel);
+            _title2.SetActive(!isInLevel);
+            btnHome.gameObject.SetActive(isInLevel);
+            btnRestart.gameObject.SetActive(isInLevel);
+            btnContinue.gameObject.SetActive(isInLevel);
             UpdateCountry();
         }
 
@@ -202,16 +202,14 @@ namespace TaltaNex
         {
             string str = (sliderShake.value == 1 ? "dil_kdlsn" : "dil_hdanh");
             _sliderShakeText.text = sliderShake.value == 1 ? "ON" : "OFF";
-            Sprite sprite = ResMgr.Instance().GetImgLoadRes(str);
-            _shakeSliderHandle.sprite = sprite;
+            _shakeSliderHandle.sprite = ResMgr.Instance().GetImgLoadRes(str);
         }
 
         void UpdateSliderMusic()
         {
             string str = (sliderMusic.value == 1 ? "dil_kdlsn" : "dil_hdanh");
             _sliderMusicText.text = sliderMusic.value == 1 ? "ON" : "OFF";
-            Sprite sprite = ResMgr.Instance().GetImgLoadRes(str);
-            _musicSliderHandle.sprite = sprite;
+            _musicSliderHandle.sprite = ResMgr.Instance().GetImgLoadRes(str);
         }
 
         public override void OnClose()
