@@ -31,7 +31,7 @@ namespace TaltaNex
         {
             extraReward.onClick.AddListener(() =>
             {
-                SDKMgr.Instance().LoadRewardAd(new Action(() =>
+                SDKMgr.Instance().LoadRewardAd(() =>
                  {
                     int oldCoins = DbMgr.Instance().ReadMyRoleData(EnumRoleData.GOLD);
                     DbMgr.Instance().SetMyRoleData(EnumRoleData.GOLD, oldCoins + 100);
@@ -39,7 +39,7 @@ namespace TaltaNex
                     Utils.PlayCollectEff(goldImg.rectTransform.anchoredPosition, new Vector3(Screen.width - 165, Screen.height - 100, 0), "Gold");
 
                     CloseSelf<SummaryUI>();
-                }));
+                });
             });
             reward.onClick.AddListener(() =>
             {
@@ -52,16 +52,15 @@ namespace TaltaNex
 
             jump.onClick.AddListener(() =>
             {
-                SDKMgr.Instance().LoadRewardAd(new Action(() =>
+                SDKMgr.Instance().LoadRewardAd(() =>
                 {
-                    InfiniteChanllenge inChallenge = InfiniteChanllenge.Instance();
-                    if (!inChallenge.isInInfinite)
+                    if (!InfiniteChanllenge.Instance().isInInfinite)
                     {
                         isPass = true;
                     }
                     isRestartInfinite = false;
                     CloseSelf<SummaryUI>();
-                }));
+                });
             });
             restart.onClick.AddListener(() =>
             {
