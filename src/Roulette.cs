@@ -58,7 +58,7 @@ namespace TaltaNex
 
                 // With 1 or 2 spins left, each spin needs a rewarded ad first. With 3 or more, it
                 // is free.
-                if (times < 3)
+                if (times < Consts.drawTimes)
                 {
                     //加载广告
                     SDKMgr.Instance().LoadRewardAd(() =>
@@ -76,7 +76,7 @@ namespace TaltaNex
         {
             int times = SimpleStorage.Instance().GetInt(prefName.drawTimes.ToString());
             btnStartGray.gameObject.SetActive(times <= 0);
-            imgAd.SetActive(times > 0 && times < 3);
+            imgAd.SetActive(times > 0 && times < Consts.drawTimes);
             plane.eulerAngles = Vector3.zero;
             for (int i = 0; i < _rate.Length; i++)
             {
@@ -102,14 +102,13 @@ namespace TaltaNex
             // The reward is granted and the count decremented at spin start, not when the
             // animation ends.
             _itemRoulettes[index].GetRewards();
-            int times = SimpleStorage.Instance().GetInt(prefName.drawTimes.ToString());
-            int curTimes = times - 1;
+            int curTimes = SimpleStorage.Instance().GetInt(prefName.drawTimes.ToString()) - 1;
             SimpleStorage.Instance().SetInt(prefName.drawTimes.ToString(), curTimes);
 
-            plane.DORotate(new Vector3(0, 0, rotation), 5f, RotateMode.FastBeyond360).SetEase(Ease.OutCirc).onComplete = () =>
+            plane.DORotate(new Vector3(0, 0, rotation), Consts.LuckyDrawTime, RotateMode.FastBeyond360).SetEase(Ease.OutCirc).onComplete = () =>
             {
                 btnStartGray.gameObject.SetActive(curTimes <= 0);
-                imgAd.SetActive(curTimes > 0 && curTimes < 3);
+                imgAd.SetActive(curTimes > 0 && curTimes < Consts.drawTimes);
                 _isRotating = false;
                 _itemRoulettes[index].PlayEffect();
             };
