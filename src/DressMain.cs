@@ -68,7 +68,7 @@ namespace TaltaNex
         private Role _tempRole;
         private Role _lastClickRole;
         private Transform _curSelected;
-        private bool _firstLogin = true;
+        private bool _firstRefresh = true;
         public DressMain() : base("DressMain")
         {
             _list = new List<Role>();
@@ -130,7 +130,7 @@ namespace TaltaNex
 
             btnDress.Select();
             ShowMyself();
-            // Simulates pressing the dress tab so the list builds on open; while _firstLogin is
+            // Simulates pressing the dress tab so the list builds on open; while _firstRefresh is
             // set, CheckRefreshList skips restoring and rebuilding the role.
             _btnDressExt.pointerDown();
             RefreshGold();
@@ -227,13 +227,13 @@ namespace TaltaNex
             btnDresses.SetActive(false);
             RecycleList();
             // Character ids are 0..2, matching the three role prefabs built below.
-            int selectedType = _lastRole.GetDressId(_mainType);
+            int selectedId = _lastRole.GetDressId(_mainType);
             for (int i = 0; i < 3; i++)
             {
                 var role = UIMgr.Instance().PopUIObj<Role>(Enums.Instance().GetValue("role" + i));//角色目前是3个
                 role.SetDressId(EnumDressPart.Charac, i);
                 InitListUIObj(role);
-                if (selectedType == i)
+                if (selectedId == i)
                     GenSelectedEffect(role);
             }
             desc.gameObject.SetActive(false);
@@ -250,7 +250,7 @@ namespace TaltaNex
                 skinCfgSub = SkinConfig.GetItems(name);
             }
             if (skinCfgSub == null) return;
-            int selectedType = _lastRole.GetDressId(_subType);
+            int selectedId = _lastRole.GetDressId(_subType);
             for (int i = 0; i < skinCfgSub.Count; i++)
             {
                 var role = UIMgr.Instance().PopUIObj<Role>(_lastRole.GetPath());
@@ -259,7 +259,7 @@ namespace TaltaNex
                 else
                     role.UpdateSkin(i, false);
                 InitListUIObj(role);
-                if (selectedType == i)
+                if (selectedId == i)
                     GenSelectedEffect(role);
             }
         }
@@ -270,7 +270,7 @@ namespace TaltaNex
             var sub = _subType == EnumDressPart.weaponR ? EnumDressPart.weapon : _subType;
             var accessoryCfgSub = AccessoryConfig.GetItems(sub);
             if (accessoryCfgSub == null) return;
-            int selectedType = _lastRole.GetDressId(_subType);
+            int selectedId = _lastRole.GetDressId(_subType);
             for (int i = 0; i < accessoryCfgSub.Count; i++)
             {
                 var role = UIMgr.Instance().PopUIObj<Role>(_lastRole.GetPath());
@@ -281,7 +281,7 @@ namespace TaltaNex
                 else if (_subType == EnumDressPart.weaponR)
                     role.UpdateWeaponR(i, false);
                 InitListUIObj(role);
-                if (selectedType == i)
+                if (selectedId == i)
                     GenSelectedEffect(role);
             }
         }
@@ -332,8 +332,7 @@ namespace TaltaNex
                 _curSelected.name = "effect";
             }
             _curSelected.gameObject.SetActive(true);
-            var roleFile = roleCls.GetPannel();
-            _curSelected.SetParent(roleFile);
+            _curSelected.SetParent(roleCls.GetPannel());
             var trans = _curSelected.GetComponent<RectTransform>();
             trans.localScale = Vector3.one;
             trans.anchoredPosition = Vector2.zero;
@@ -352,25 +351,24 @@ namespace TaltaNex
             {
                 return;
             }
-            if (!_firstLogin)
+            if (!_firstRefresh)
             {
                 RoleMgr.Instance().ChangeRole(_lastRole, true);
             }           
             OnRefreshList();
             UpdateWearingBtn();
-            var myRole = RoleMgr.Instance().GetMyRole();
             // Only the dress tab rebuilds the preview, because a character change may have swapped
             // the model.
-            if (typeName == EnumDressPart.dress && !_firstLogin)
+            if (typeName == EnumDressPart.dress && !_firstRefresh)
             {
                 RecycleMySelf();
                 ShowMyself();
             }
             else
             {
-                _myRole.UpdateAllDress(myRole.GetDressIds(), false);
+                _myRole.UpdateAllDress(RoleMgr.Instance().GetMyRole().GetDressIds(), false);
             }
-            _firstLogin = false;
+            _firstRefresh = false;
             _lastTypeName = typeName;
         }
         private void RecycleList()
