@@ -35,7 +35,7 @@ namespace TaltaNex
             // VerifyUI is opened with this screen as a parameter, and the progress waits for AfterVerify.
             if (SimpleStorage.Instance().GetInt(prefName.verifyID.ToString()) != 1)
             {
-                UIMgr.Instance().Open<VerifyUI>("VerifyUI", this).SetSortingOrder(9999);
+                UIMgr.Instance().Open<VerifyUI>("VerifyUI", this).SetSortingOrder(Consts.VerifyOrder);
                 _helpNotify = true;
             }
             else
@@ -48,7 +48,7 @@ namespace TaltaNex
             _nodeEff.gameObject.SetActive(true);
             // Base position of the progress marker; the tween offsets it along x as the bar fills.
             pos = new Vector2(_nodeEff.anchoredPosition.x, 0);
-            UIMgr.Instance().Open<TopUI>("TopUI").SetSortingOrder(9998);
+            UIMgr.Instance().Open<TopUI>("TopUI").SetSortingOrder(Consts.TopUIOrder);
             UIMgr.Instance().Open<PreviewUI>("PreviewUI", _helpNotify);
             //为每步流程生成随机的进度目标值
             var cur = 1f;
