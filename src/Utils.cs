@@ -36,7 +36,7 @@ namespace TaltaNex {
 			float nextGold = DbMgr.Instance().ReadMyRoleData(EnumRoleData.GOLD);
 			DOTween.To(value => {
 				text.text = ((int)value).ToString();
-			} , startValue , nextGold , 1.5f);
+			} , startValue , nextGold , Consts.GoldIncreTime);
         }
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace TaltaNex {
                 trans.SetParent(UIMgr.Instance().GetUI<TopUI>("TopUI").GetCanvas());
 				// Start is in anchored space, end in world space.
 				trans.anchoredPosition = startPos;
-				trans.DOMove(endPos, 1f).onComplete = delegate () {
+				trans.DOMove(endPos, Consts.GoldCollectTime).onComplete = delegate () {
 					UIMgr.Instance().PushUIObj(ui, objTrans.gameObject);
 				};
 			} , 0.214285716f , 7);
