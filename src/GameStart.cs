@@ -29,7 +29,7 @@ namespace TaltaNex
             op.Completed += handle =>
             {
                 // The map is instantiated only after Addressables finishes initializing.
-                var handleBG = Addressables.InstantiateAsync(EnumsPrefab.Map);
+                Addressables.InstantiateAsync(EnumsPrefab.Map);
             };
         }
         
