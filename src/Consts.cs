@@ -58,8 +58,8 @@ namespace TaltaNex
         
         public const int GoldCollectTime = 1;//金币飞行的动画时长
         
-        public static Color numGreen = new Color(0f,0.3804f,1f);
-        public static Color numYellow = new Color(1f,0.3059f,0f);
+        public static Color numBlue = new Color(0f,0.3804f,1f);
+        public static Color numOrange = new Color(1f,0.3059f,0f);
         public static Color numRed = new Color(1f,0.0431f,0f);
         
         /// <summary>

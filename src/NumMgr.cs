@@ -14,8 +14,8 @@ namespace TaltaNex {
         private Material material;
         public int id;
         /// <summary>
-        /// The colour bands by id: anything below 3, including negatives, is green; 3 to 5 is
-        /// yellow; 6 and above is red. For example, 4 is yellow and 9 is red.
+        /// The colour bands by id: anything below 3, including negatives, is blue; 3 to 5 is
+        /// orange; 6 and above is red. For example, 4 is orange and 9 is red.
         /// </summary>
         public Number(GameObject obj ,int id)
         {
@@ -31,12 +31,12 @@ namespace TaltaNex {
             this.id = id;
             if (id < 3)
             {
-                material.color = Consts.numGreen;
+                material.color = Consts.numBlue;
                 return;
             }
             if (id < 6)
             {
-                material.color = Consts.numYellow;
+                material.color = Consts.numOrange;
                 return;
             }
             material.color =Consts.numRed;
