@@ -49,8 +49,8 @@ namespace TaltaNex {
         }
 
         private void GetFragment() {
-            int _int = SimpleStorage.Instance().GetInt(prefName.fragment1.ToString());
-            SimpleStorage.Instance().SetInt(prefName.fragment1.ToString(), _int + num);
+            int fragments = SimpleStorage.Instance().GetInt(prefName.fragment1.ToString());
+            SimpleStorage.Instance().SetInt(prefName.fragment1.ToString(), fragments + num);
         }
     }
 }
