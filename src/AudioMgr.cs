@@ -54,8 +54,7 @@ namespace TaltaNex
         }
         public void Play(string path, int channel = 0,AudioMode mode = AudioMode.now,float time = 0)
         {
-            AudioClip clip = ResMgr.Instance().GetLoadAudioRes(path);
-            Play(clip, channel, mode, time);
+            Play(ResMgr.Instance().GetLoadAudioRes(path), channel, mode, time);
         }
         public void PlayBGM()
         {
