@@ -183,14 +183,14 @@ using System.Collections.Generic;
             {
                 return;
             }
-            bool notExist = false;
+            bool exists = false;
             while (reader.Read())
             {
                 // Deletes only when the existence count is above 0.
-                notExist = reader.GetInt32(0) > 0;
+                exists = reader.GetInt32(0) > 0;
             }
 
-            if (notExist)
+            if (exists)
             {
                 SqliteHelper.Instance.Delete(tableName);
             }
