@@ -50,14 +50,14 @@ namespace TaltaNex {
         }
 
         /// <summary>
-        /// Shifts by whole item heights; scale counts rows.
+        /// Shifts by whole item heights.
         /// </summary>
-        public void AddPos(int scale) {
-            pos = new Vector2(pos.x, pos.y + SizeY * scale);
+        public void AddPos(int rows) {
+            pos = new Vector2(pos.x, pos.y + SizeY * rows);
         }
 
-        public void SubPos(int scale) {
-            pos = new Vector2(pos.x, pos.y - SizeY * scale);
+        public void SubPos(int rows) {
+            pos = new Vector2(pos.x, pos.y - SizeY * rows);
         }
     }
 
