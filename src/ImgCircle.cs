@@ -39,8 +39,7 @@ public class ImgCircle : Image
         float radius = rectTransform.pivot.x*width;//半径
 
         //添加圆心点
-        UIVertex vertex;
-        vertex = new UIVertex();
+        UIVertex vertex = new UIVertex();
         // The centre sits at the local origin, so the circle is drawn around the pivot, not the
         // rect centre.
         vertex.position = Vector2.zero;
@@ -54,8 +53,7 @@ public class ImgCircle : Image
         // closes the fan.
         for (int i = 0; i < circleVertexCount - 1; i++)
         {
-            UIVertex tempVertex;
-            tempVertex = new UIVertex();
+            UIVertex tempVertex = new UIVertex();
 
             float x = Mathf.Cos(radian) * radius;
             float y = Mathf.Sin(radian) * radius;
